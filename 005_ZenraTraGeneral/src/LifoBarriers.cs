@@ -173,7 +173,7 @@ namespace ZenraTra.General
         }
 
         // ---------------------------------------------
-        void System.IDisposable.Dispose()
+        public void Dispose()
         {
             // Unlike BarrierGuard, this has no disposed flag; disposing twice releases twice,
             // though the clamp at zero limits the effect.
