@@ -70,7 +70,7 @@ namespace ZenraTra.Config
       return fs;
     }
 
-    public static Assembly  ApplicationAssembly { get { return Assembly.GetEntryAssembly(); } }
+    public static Assembly  ApplicationAssembly { get { return Assembly.GetEntryAssembly() ?? typeof( UtilitySerializer ).Assembly; } }
     public static string    DefaultApplicationName { get; protected set; }
     public static Version   DefaultApplicationVersion { get; protected set; }
     public static string    DefaultPath { get; set; }
@@ -623,7 +623,7 @@ namespace ZenraTra.Config
 
         if ( bDecrypt )
         {
-          FileStream fsIn = new FileStream( sPath, FileMode.Open );
+          FileStream fsIn = new FileStream( sPath, FileMode.Open, FileAccess.Read );
           byte[] bytesIn = new byte[ fsIn.Length ];
           int iBytesRead = fsIn.Read( bytesIn,0, (int) fsIn.Length );
           fsIn.Close();
