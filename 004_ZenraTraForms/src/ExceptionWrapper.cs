@@ -13,7 +13,7 @@ namespace ZenraTra.Forms
 		public ExceptionWrapper(bool bAutomaticError = true, String sCaption = null): base(bAutomaticError, sCaption)
 		{
 		}
-		public ExceptionWrapper(Barrier[] abar, bool bAutomaticError = true, String sCaption = null): base(abar, bAutomaticError, sCaption)
+		public ExceptionWrapper(ZenraTra.General.Barrier[] abar, bool bAutomaticError = true, String sCaption = null): base(abar, bAutomaticError, sCaption)
 		{
 		}
 

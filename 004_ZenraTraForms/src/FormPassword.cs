@@ -10,7 +10,7 @@ namespace ZenraTra.Forms
     {
     public partial class FormPassword : Form
         {
-        public enum EMode { QueryPassword, VerifyPassword, NewPassword };
+        public enum EMode { QueryPassword, VerifyPassword, NewPassword, EnterPassword = QueryPassword, ChangePassword = NewPassword };
         public enum EHash { SHA512, SHA2 };
 
         public FormPassword(

@@ -49,7 +49,7 @@ namespace ZenraTra.Forms
 
         public LVRowCol(ListView lvw, RowCol rc) : this(lvw) { Row = rc.Row; Col = rc.Col; }
 
-        public ListView View => Limiter.View;
+        public ListView View => ((ListViewLimiter)Limiter).View;
 
         public override string Value
         {

@@ -40,7 +40,7 @@ namespace TabbedControls
 					string sName = col.Name ;
 					// Columns without a TabbedField in their Tag become string fields named after
 					// the column.
-					tbfld = new TabbedField(sName, sName, -1, TabbedField.EDataType.eString);
+					tbfld = new TabbedField(sName, sName, -1, TabbedField.EDataType.String);
 				}
 				else
 				{

@@ -16,7 +16,9 @@ namespace TabbedControls
              None,
              Find,
              Replace,
-             ReplaceAll
+             ReplaceAll,
+             ReplaceAndFind = ReplaceAll,
+             FindAndReplaceAll = ReplaceAll
 
         }
         public EAction Action { get; set; }

@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 using myGwu = ZenraTra.General;
 using TabbedDataHandler;
-using TabbedText;
 
 
 namespace TabbedControls
@@ -347,7 +346,7 @@ namespace TabbedControls
         sMsg = "No expressions entered.";
       else if (string.IsNullOrEmpty(sName))
         sMsg = "Name not entered.";
-      else if (ftInv.GetFieldDataType(sName, ref edt) && !ftInv.IsDynamicDataType(edt))
+      else if (ftInv.GetFieldDataType(sName, out edt) && !ftInv.IsDynamicDataType(edt))
         sMsg = "Field name is pre-defined (not allowed).";
       else
         {

@@ -92,7 +92,7 @@ namespace TabbedControls
         {
             // Checks the extension before extracting any data, so an unsupported name fails before
             // anything is written.
-            if (TabbedFileHandler.GetFileFormat(sfn) == TabbedFileHandler.ETabbedFileFormat.Unknown)
+            if (TabbedFileHandler.GetFileFormat(sfn) == TabbedFileHandler.EFileFormat.Unknown)
             {
                 throw new ApplicationException("Unknown file extension/type");
             }

@@ -397,7 +397,7 @@ namespace TabbedControls
 			// Create index field.
 
 			TabbedField tfx = new TabbedField(IndexColumnName, IndexColumnName, iCol,
-				TabbedField.EDataType.Int32u);
+				TabbedField.EDataType.Integer);
 			tfx.IsIndexColumn = true;
 
 			// Configure column.
@@ -408,7 +408,7 @@ namespace TabbedControls
 
 			// Add column, set data.
 
-			this.Columns.Insert(iCol, tbc);
+			AddColumnsUnsized(() => this.Columns.Insert(iCol, tbc));
 
 			performReindex(iCol);
 
@@ -707,7 +707,7 @@ namespace TabbedControls
 
 				// Add column.
 
-				Columns.Add(dgc);
+				AddColumnsUnsized(() => Columns.Add(dgc));
 				}
 
 			// Hook into DataErrorValueType.ArgumentException -- suddenly taking place in AppendData
@@ -747,7 +747,8 @@ namespace TabbedControls
 
 			foreach (TabbedField tf in tbd.Fields)
 				{
-				int iIndex = this.Columns.Add(tf.Name, tf.Name);
+				int iIndex = 0;
+				AddColumnsUnsized(() => iIndex = this.Columns.Add(tf.Name, tf.Name));
 				Columns[iIndex].Tag = tf;
 				}
 
@@ -1733,6 +1734,17 @@ namespace TabbedControls
 				this.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
 				this.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 				}
+			}
+
+		// Mono's DataGridView sizes an added column before its rows hold a cell for it, so columns
+		// are added with column auto-sizing off and the mode is put back afterwards.
+
+		public void AddColumnsUnsized(Action actAdd)
+			{
+			DataGridViewAutoSizeColumnsMode eMode = this.AutoSizeColumnsMode;
+			this.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
+			try { actAdd(); }
+			finally { this.AutoSizeColumnsMode = eMode; }
 			}
 		#endregion
 

@@ -175,9 +175,9 @@ namespace TabbedControls
             {
                 TabbedDataTableColumn tbc = dtc as TabbedDataTableColumn;
                 // Columns added after loading are plain DataColumns; they get a field of type
-                // Unknown that uses the column name for both of its name arguments.
+                // String that uses the column name for both of its name arguments.
                 TabbedField fld = tbc != null ? new TabbedField(tbc.FieldBase) : new TabbedField(dtc.ColumnName, 
-                    dtc.ColumnName, 0, TabbedField.EDataType.Unknown);
+                    dtc.ColumnName, 0, TabbedField.EDataType.String);
                 // Indexes are renumbered from 0 in the table's current column order, which
                 // replaces any index carried over from the source field.
                 fld.Index = index++;

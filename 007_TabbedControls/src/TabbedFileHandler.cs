@@ -107,7 +107,7 @@ namespace TabbedControls
                     case EFileFormat.XML:
                         // The list of ignored columns is collected here but is not returned to the
                         // caller.
-                        tbd.AppendXML(sfn, ref lstIgnoredColumns);
+                        tbd.AppendXML(sfn, out lstIgnoredColumns);
                         break;
                 }
             }
@@ -170,7 +170,7 @@ namespace TabbedControls
 
             try
             {
-                tbd = TabbedData.LoadXML(sfn, ref lstIgnoredColumns);
+                tbd = TabbedData.LoadXML(sfn, out lstIgnoredColumns);
             }
             catch { throw; }
             finally { TabbedData.ClearSerialization(); }

@@ -39,6 +39,7 @@ namespace TabbedControls
         {
             Initialize = 0,
             Activate = 1,
+            Populate = Activate,
         }
         public delegate void ContextMenuHandling(TabbedGrid tbg, ContextMenu ctxmnu, EContextMenuAction eact, out bool bContinue);
         public event ContextMenuHandling ContextMenuHandlingEvent;
@@ -753,6 +754,7 @@ namespace TabbedControls
         public enum EContextMenuActions
         {
             Unknown = 0,
+            None = Unknown,
             EditRow,
             MoveSelectedRowsToTop,
             MoveSelectedRowsToBottom,
@@ -778,6 +780,8 @@ namespace TabbedControls
             PasteColumn,
             ReportValidation,
             RenameColumn,
+            EditPatternField,
+            LinkTag,
         }
         private Dictionary<EContextMenuActions, Tuple<MenuItem, MenuActivator>> ContextMenuDictionary = new Dictionary<EContextMenuActions, Tuple<MenuItem, MenuActivator>>();
 
@@ -1175,7 +1179,7 @@ namespace TabbedControls
             int iColAfter = (LastRightMouseClick != null) ? LastRightMouseClick.ColumnIndex : -1;
             var col = new DataGridViewTextBoxColumn();
             col.Name = string.Format("Field {0}", AddedColumnIndex++);
-            Grid.Columns.Insert(iColAfter + 1, col);
+            Grid.AddColumnsUnsized(() => Grid.Columns.Insert(iColAfter + 1, col));
         }
         private void ContextMenuFieldTypes_Click(object sender, EventArgs e)
         {
