@@ -30,7 +30,7 @@ namespace ExcelHandler
             ExcelFileName = null;
             WorkbookDirty = false;
 
-            xlapp = (Excel.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+            xlapp = (Excel.Application)Microsoft.VisualBasic.Interaction.CreateObject("Excel.Application");
         }
 
         private Excel.Worksheet GetWorksheet(int idxSheet)
@@ -83,6 +83,38 @@ namespace ExcelHandler
             char[] rg = sb.ToString().ToCharArray();
             Array.Reverse(rg);
             return new string(rg);
+        }
+
+        /// <summary>
+        /// Fills Dataset from worksheet idxSheet (0-based): the first row of the used range gives
+        /// the field names, each further row a record. An empty sheet gives a void Dataset.
+        /// </summary>
+        public bool LoadWorksheet(int idxSheet)
+        {
+            Excel.Worksheet wsheet = GetWorksheet(idxSheet);
+            Excel.Range used = wsheet.UsedRange;
+            int cCols = used.Columns.Count;
+            int cRows = used.Rows.Count;
+            Dataset = new TabbedData();
+            for (int iRow = 0; iRow < cRows; iRow++)
+            {
+                DataList dl = new DataList();
+                for (int iCol = 0; iCol < cCols; iCol++)
+                {
+                    object val = wsheet.get_Range(CellName(used.Column - 1 + iCol, used.Row - 1 + iRow), Type.Missing).get_Value(Type.Missing);
+                    dl.Add(Convert.ToString(val) ?? string.Empty);
+                }
+                if (iRow == 0)
+                {
+                    for (int iCol = 0; iCol < cCols; iCol++)
+                        Dataset.Fields.Add(new TabbedField(dl[iCol], dl[iCol], iCol, TabbedField.EDataType.String));
+                }
+                else
+                {
+                    Dataset.Data.Add(dl);
+                }
+            }
+            return true;
         }
 
         private void TempDebug()
@@ -160,7 +192,7 @@ namespace ExcelHandler
             wkbk = null;
         }
 
-        void IDisposable.Dispose()
+        public void Dispose()
         {
             // The workbook must be closed before Quit, or the application may stay busy with an
             // open workbook.

@@ -30,7 +30,7 @@ namespace ZenraTra.Office
         {
             // Starts one application instance the first time it is needed; every later call reuses
             // it until Terminate runs.
-            if (xlapp == null) xlapp = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+            if (xlapp == null) xlapp = (Microsoft.Office.Interop.Excel.Application)Microsoft.VisualBasic.Interaction.CreateObject("Excel.Application");
         }
 
         internal static void Terminate()

@@ -58,7 +58,7 @@ namespace ZenraTra.Office
             if (bCreate) lstSheet.Add(wks);
         }
 
-        void IDisposable.Dispose()
+        public void Dispose()
         {
             if (wbk == null) return;
 

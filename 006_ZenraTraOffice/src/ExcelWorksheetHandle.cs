@@ -147,18 +147,17 @@ namespace ZenraTra.Office
 
             // 'Digits' are base 26 modulo.
             var iC = iCol;
-            // Digits are taken least significant first and prepended; the final decrement makes
-            // the leading digit one-based. Example: column 26 gives 26 % 26 = 0 ('A'), then 26 /
-            // 26 = 1, minus one is 0 ('A'), so the result is "AA".
+            // Digits are taken least significant first and prepended; the decrement after each
+            // division makes the digits one-based. Example: column 26 gives 26 % 26 = 0 ('A'),
+            // then 26 / 26 = 1, minus one is 0 ('A'), so the result is "AA"; 701 gives "ZZ".
             if (iC >= 26)
             {
                 while (iC >= 26)
                 {
                     var iMod = iC % 26;
                     sb.Insert(0, (char)('A' + iMod));
-                    iC /= 26;
+                    iC = iC / 26 - 1;
                 }
-                iC--;
             }
             sb.Insert(0, (char)('A' + iC));
 
@@ -192,7 +191,7 @@ namespace ZenraTra.Office
             this.Handle.Columns.AutoFit();
         }
 
-        void IDisposable.Dispose()
+        public void Dispose()
         {
             if (wks == null) return;
             try

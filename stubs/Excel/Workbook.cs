@@ -1,0 +1,325 @@
+// Stand-in for Excel's automation interface (Microsoft.Office.Interop.Excel) that hands the work to NPOI.
+// Workbook: one NPOI workbook (XSSFWorkbook for .xlsx, HSSFWorkbook for .xls) and the cell styles made for it.
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+
+namespace Microsoft.Office.Interop.Excel
+{
+    public class Workbook
+    {
+        private readonly Application app;
+        private IWorkbook book;
+        private string path;            // null until the workbook has a file
+        private bool closed;
+        private readonly Dictionary<ISheet, Worksheet> sheets = new Dictionary<ISheet, Worksheet>();
+        private readonly Dictionary<string, ICellStyle> styles = new Dictionary<string, ICellStyle>();
+        private readonly Dictionary<string, IFont> fonts = new Dictionary<string, IFont>();
+
+        private Workbook(Application app, IWorkbook book, string path)
+        {
+            this.app = app;
+            this.book = book;
+            this.path = path;
+        }
+
+        internal static Workbook CreateNew(Application app)
+        {
+            var book = new XSSFWorkbook();
+            book.CreateSheet("Sheet1");
+            return new Workbook(app, book, null);
+        }
+
+        internal static Workbook OpenFile(Application app, string filename)
+        {
+            var full = Path.GetFullPath(filename);
+            // Read into memory so the file is not held open and Save can rewrite it.
+            var data = new MemoryStream(File.ReadAllBytes(full));
+            IWorkbook book = IsXls(full) ? (IWorkbook)new HSSFWorkbook(data) : new XSSFWorkbook(data);
+            return new Workbook(app, book, full);
+        }
+
+        internal IWorkbook Book
+        {
+            get
+            {
+                if (closed) throw new InvalidOperationException("The workbook has been closed.");
+                return book;
+            }
+        }
+
+        public Sheets Worksheets => new Sheets(this);
+
+        /// <summary>Closes the workbook without saving it.</summary>
+        public void Close()
+        {
+            if (closed) throw new InvalidOperationException("The workbook has already been closed.");
+            closed = true;
+            app.OpenBooks.Remove(this);
+        }
+
+        /// <summary>Rewrites the file the workbook was opened from or last saved as.</summary>
+        public void Save()
+        {
+            _ = Book;               // throws when closed
+            if (path == null) throw new InvalidOperationException("The workbook has no file yet; use SaveAs.");
+            Write(path);
+        }
+
+        /// <summary>
+        /// Writes the workbook. The extension picks the format: ".xls" writes an .xls file, ".xlsx" an
+        /// .xlsx file; with any other or no extension, the extension of the workbook's present format is
+        /// added (".xlsx" for a new workbook). Only the file name is used: every other argument must be
+        /// missing, except AccessMode, which changes nothing here.
+        /// </summary>
+        public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword,
+            object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode,
+            object ConflictResolution, object AddToMru, object TextCodepage, object TextVisualLayout, object Local)
+        {
+            if (!(Filename is string name) || name.Length == 0)
+                throw new ArgumentException("SaveAs needs a file name.", nameof(Filename));
+            Unsupported(FileFormat, nameof(FileFormat));
+            Unsupported(Password, nameof(Password));
+            Unsupported(WriteResPassword, nameof(WriteResPassword));
+            Unsupported(ReadOnlyRecommended, nameof(ReadOnlyRecommended));
+            Unsupported(CreateBackup, nameof(CreateBackup));
+            Unsupported(ConflictResolution, nameof(ConflictResolution));
+            Unsupported(AddToMru, nameof(AddToMru));
+            Unsupported(TextCodepage, nameof(TextCodepage));
+            Unsupported(TextVisualLayout, nameof(TextVisualLayout));
+            Unsupported(Local, nameof(Local));
+
+            var full = Path.GetFullPath(name);
+            var ext = Path.GetExtension(full).ToLowerInvariant();
+            if (ext != ".xls" && ext != ".xlsx") full += Book is HSSFWorkbook ? ".xls" : ".xlsx";
+            bool xls = IsXls(full);
+            if (xls != (Book is HSSFWorkbook)) ConvertTo(xls);
+            Write(full);
+            path = full;
+        }
+
+        private void Write(string file)
+        {
+            // Written to memory first, so a failure leaves an existing file as it was.
+            var buffer = new MemoryStream();
+            Book.Write(buffer, true);
+            File.WriteAllBytes(file, buffer.ToArray());
+        }
+
+        /// <summary>Makes one sheet the active and only selected tab.</summary>
+        internal static void Activate(IWorkbook book, int index)
+        {
+            book.SetActiveSheet(index);
+            for (int i = 0; i < book.NumberOfSheets; i++) book.GetSheetAt(i).IsSelected = i == index;
+        }
+
+        private static bool IsXls(string file) =>
+            string.Equals(Path.GetExtension(file), ".xls", StringComparison.OrdinalIgnoreCase);
+
+        internal static bool IsMissing(object arg) => arg == null || arg is System.Reflection.Missing;
+
+        private static void Unsupported(object arg, string name)
+        {
+            if (!IsMissing(arg)) throw new NotSupportedException("The Excel stand-in does not support the SaveAs argument " + name + ".");
+        }
+
+        /// <summary>The one Worksheet object for an NPOI sheet, so casts and comparisons work as in Excel.</summary>
+        internal Worksheet Wrap(ISheet sheet)
+        {
+            if (!sheets.TryGetValue(sheet, out var ws)) sheets[sheet] = ws = new Worksheet(this, sheet);
+            return ws;
+        }
+
+        // ---- cell styles: a changed cell gets a copy of its style with the change, made once and reused ----
+
+        private void Restyle(ICell cell, string change, Action<ICellStyle> apply)
+        {
+            var key = cell.CellStyle.Index + "|" + change;
+            if (!styles.TryGetValue(key, out var style))
+            {
+                style = book.CreateCellStyle();
+                style.CloneStyleFrom(cell.CellStyle);
+                apply(style);
+                styles[key] = style;
+            }
+            cell.CellStyle = style;
+        }
+
+        internal static bool IsBold(IWorkbook wb, ICell cell) => cell.CellStyle.GetFont(wb).IsBold;
+
+        internal void SetBold(ICell cell, bool bold)
+        {
+            var font = cell.CellStyle.GetFont(book);
+            if (font.IsBold == bold) return;
+            var key = font.Index + "|" + bold;
+            if (!fonts.TryGetValue(key, out var changed))
+            {
+                changed = book.CreateFont();
+                changed.CloneStyleFrom(font);
+                changed.IsBold = bold;
+                fonts[key] = changed;
+            }
+            Restyle(cell, "font=" + changed.Index, s => s.SetFont(changed));
+        }
+
+        /// <summary>The solid fill of a cell as an OLE colour (0x00BBGGRR), or null when it has none.</summary>
+        internal static int? GetFill(IWorkbook wb, ICell cell)
+        {
+            var style = cell.CellStyle;
+            if (style.FillPattern != FillPattern.SolidForeground) return null;
+            byte[] rgb = style is XSSFCellStyle xs
+                ? xs.FillForegroundXSSFColor?.RGB
+                : ((HSSFWorkbook)wb).GetCustomPalette().GetColor(style.FillForegroundColor)?.RGB;
+            if (rgb == null) return null;
+            return rgb[0] | rgb[1] << 8 | rgb[2] << 16;
+        }
+
+        internal void SetFill(ICell cell, int ole)
+        {
+            if (GetFill(book, cell) == ole) return;
+            byte r = (byte)(ole & 0xFF), g = (byte)(ole >> 8 & 0xFF), b = (byte)(ole >> 16 & 0xFF);
+            Restyle(cell, "fill=" + ole, s =>
+            {
+                if (s is XSSFCellStyle xs)
+                    xs.SetFillForegroundColor(new XSSFColor(new byte[] { 0xFF, r, g, b }));    // ARGB, opaque
+                else
+                {
+                    // An .xls file has a palette of 56 colours: the nearest one is used.
+                    var palette = ((HSSFWorkbook)book).GetCustomPalette();
+                    s.FillForegroundColor = (palette.FindColor(r, g, b) ?? palette.FindSimilarColor(r, g, b)).Indexed;
+                }
+                s.FillPattern = FillPattern.SolidForeground;
+            });
+        }
+
+        internal static bool HasBorders(ICell cell)
+        {
+            var s = cell.CellStyle;
+            return s.BorderTop != BorderStyle.None && s.BorderBottom != BorderStyle.None
+                && s.BorderLeft != BorderStyle.None && s.BorderRight != BorderStyle.None;
+        }
+
+        /// <summary>Thin lines on all four sides of the cell, or none.</summary>
+        internal void SetBorders(ICell cell, bool on)
+        {
+            var line = on ? BorderStyle.Thin : BorderStyle.None;
+            var s0 = cell.CellStyle;
+            if (s0.BorderTop == line && s0.BorderBottom == line && s0.BorderLeft == line && s0.BorderRight == line) return;
+            Restyle(cell, "borders=" + on, s => s.BorderTop = s.BorderBottom = s.BorderLeft = s.BorderRight = line);
+        }
+
+        internal void SetNumberFormat(ICell cell, string format)
+        {
+            if (cell.CellStyle.GetDataFormatString() == format) return;
+            var index = book.CreateDataFormat().GetFormat(format);
+            Restyle(cell, "format=" + index, s => s.DataFormat = index);
+        }
+
+        /// <summary>
+        /// Moves the workbook to the other file format (for SaveAs with the other extension): sheets,
+        /// values, bold, fill, borders, number formats, column widths and the active sheet are carried over.
+        /// </summary>
+        private void ConvertTo(bool xls)
+        {
+            var old = book;
+            book = xls ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
+            styles.Clear();
+            fonts.Clear();
+            var wrappers = new Dictionary<ISheet, Worksheet>(sheets);
+            sheets.Clear();
+
+            for (int i = 0; i < old.NumberOfSheets; i++)
+            {
+                var from = old.GetSheetAt(i);
+                var to = book.CreateSheet(from.SheetName);
+                int lastCol = -1;
+                foreach (IRow row in from)
+                {
+                    var newRow = to.CreateRow(row.RowNum);
+                    foreach (ICell c in row)
+                    {
+                        var cell = newRow.CreateCell(c.ColumnIndex);
+                        switch (c.CellType)
+                        {
+                            case CellType.Numeric: cell.SetCellValue(c.NumericCellValue); break;
+                            case CellType.String: cell.SetCellValue(c.StringCellValue); break;
+                            case CellType.Boolean: cell.SetCellValue(c.BooleanCellValue); break;
+                            case CellType.Formula: cell.SetCellFormula(c.CellFormula); break;
+                            case CellType.Error: cell.SetCellErrorValue(c.ErrorCellValue); break;
+                        }
+                        if (IsBold(old, c)) SetBold(cell, true);
+                        var fill = GetFill(old, c);
+                        if (fill.HasValue) SetFill(cell, fill.Value);
+                        if (HasBorders(c)) SetBorders(cell, true);
+                        if (c.CellStyle.DataFormat != 0) SetNumberFormat(cell, c.CellStyle.GetDataFormatString());
+                        lastCol = Math.Max(lastCol, c.ColumnIndex);
+                    }
+                }
+                for (int col = 0; col <= lastCol; col++) to.SetColumnWidth(col, from.GetColumnWidth(col));
+            }
+            if (book.NumberOfSheets > 0) Activate(book, old.ActiveSheetIndex);
+            foreach (var pair in wrappers)
+            {
+                var moved = book.GetSheetAt(old.GetSheetIndex(pair.Key));
+                pair.Value.Sheet = moved;
+                sheets[moved] = pair.Value;
+            }
+        }
+    }
+
+    /// <summary>The worksheets of a workbook, numbered from 1 as in Excel.</summary>
+    public class Sheets
+    {
+        private readonly Workbook wb;
+
+        internal Sheets(Workbook wb) { this.wb = wb; }
+
+        public int Count => wb.Book.NumberOfSheets;
+
+        /// <summary>A Worksheet by number (from 1) or by name.</summary>
+        public object this[object Index]
+        {
+            get
+            {
+                var book = wb.Book;
+                if (Index is string name)
+                    return wb.Wrap(book.GetSheet(name) ?? throw new ArgumentException("No worksheet is named '" + name + "'.", nameof(Index)));
+                int i = Convert.ToInt32(Index);
+                if (i < 1 || i > book.NumberOfSheets)
+                    throw new ArgumentOutOfRangeException(nameof(Index), i, "Worksheets are numbered from 1 to " + book.NumberOfSheets + ".");
+                return wb.Wrap(book.GetSheetAt(i - 1));
+            }
+        }
+
+        /// <summary>
+        /// Adds one worksheet, named "SheetN", before Before, after After, or (both missing) before the
+        /// active sheet as Excel does; the new sheet becomes the active one.
+        /// </summary>
+        public object Add(object Before, object After, object Count, object Type)
+        {
+            if (!Workbook.IsMissing(Count) && Convert.ToInt32(Count) != 1)
+                throw new NotSupportedException("The Excel stand-in adds one sheet at a time.");
+            if (!Workbook.IsMissing(Type))
+                throw new NotSupportedException("The Excel stand-in adds only worksheets.");
+
+            var book = wb.Book;
+            int pos;
+            if (Before is Worksheet before) pos = book.GetSheetIndex(before.Sheet);
+            else if (After is Worksheet after) pos = book.GetSheetIndex(after.Sheet) + 1;
+            else if (Workbook.IsMissing(Before) && Workbook.IsMissing(After)) pos = book.ActiveSheetIndex;
+            else throw new ArgumentException("Before and After take a Worksheet.");
+            if (pos < 0) throw new ArgumentException("Before or After is a sheet of another workbook.");
+
+            int n = book.NumberOfSheets + 1;
+            while (book.GetSheet("Sheet" + n) != null) n++;
+            var sheet = book.CreateSheet("Sheet" + n);
+            book.SetSheetOrder(sheet.SheetName, pos);
+            Workbook.Activate(book, pos);
+            return wb.Wrap(sheet);
+        }
+    }
+}
