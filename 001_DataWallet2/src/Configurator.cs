@@ -211,7 +211,7 @@ namespace DataWallet2
 			LastFileLoaded = null;
 			FavoriteFileSet = false;
 			ListFileHistory = new FileHistoryList(0);
-			DefaultBrowser = BrowserLauncher.EBrowser.SystemDefault;
+			DefaultBrowser = BrowserLauncher.EBrowser.Default;
             UseLandscapePrinting = false;
             MinimizeToTrayIcon = false;
             EulaState = EEULAState.Ask;
@@ -270,11 +270,11 @@ namespace DataWallet2
 		{
 			TabbedData.ESaveOptions eso = TabbedData.ESaveOptions.None;
 			if (SaveWithoutHeader)
-				eso |= TabbedData.ESaveOptions.NoHeader;
+				eso |= TabbedData.ESaveOptions.SuppressHeader;
 			if (SaveMinimizeQuotes)
 				eso |= TabbedData.ESaveOptions.MinimizeQuotes;
 			if (SuppressOutputBOM)
-				eso |= TabbedData.ESaveOptions.SuppressOutputBOM;
+				eso |= TabbedData.ESaveOptions.SuppressBOM;
 			return eso;
 		}
 
@@ -328,7 +328,7 @@ namespace DataWallet2
             }
             else
             {
-                string sHashed = FormPassword.HashPassword(sPassword, FormPassword.EHash.SHA256);
+                string sHashed = FormPassword.HashPassword(sPassword, FormPassword.EHash.SHA2);
                 if (bHaveEntry)
                 {
                     FileHashDictionary[sfn] = sHashed;

@@ -125,7 +125,7 @@ namespace DataWallet2
                 string sField = astrFieldNames[ifld];
                 // Each field's index is its position in the name list, e.g. Website 0, Username 1,
                 // Password 2.
-                data.Fields.Add(new TabbedField(sField, sField, ifld, TabbedField.EDataType.PlainText));
+                data.Fields.Add(new TabbedField(sField, sField, ifld, TabbedField.EDataType.String));
             }
 
             // add some empty records

@@ -246,7 +246,7 @@ namespace DataWallet2
       IsExcelInstalled = ExcelInstalled();
 
       // Set the version level match requirement for serialization.
-      UtilitySerializer.VersionLevelMatchRequirement = UtilitySerializer.EVersionLevel.Level_Fields;
+      UtilitySerializer.VersionLevelMatchRequirement = UtilitySerializer.EVersionLevel.Major;
     }
     #endregion
     #region Private methods
@@ -282,11 +282,19 @@ namespace DataWallet2
     /// <returns>True if we are part of the administrator group.</returns>
     private static bool IsAdministrator()
     {
-      // Get the principle from the identity of the current user.
-      WindowsPrincipal pp = new WindowsPrincipal(WindowsIdentity.GetCurrent());
+      try
+      {
+        // Get the principle from the identity of the current user.
+        WindowsPrincipal pp = new WindowsPrincipal(WindowsIdentity.GetCurrent());
 
-      // Return the fact whether we are part of the administrator role.
-      return pp.IsInRole(WindowsBuiltInRole.Administrator);
+        // Return the fact whether we are part of the administrator role.
+        return pp.IsInRole(WindowsBuiltInRole.Administrator);
+      }
+      catch (NotImplementedException)
+      {
+        // Where Windows identities are not implemented (Mono), the root user is the administrator.
+        return Environment.UserName == "root";
+      }
     }
 
     /// <summary>
@@ -295,11 +303,26 @@ namespace DataWallet2
     /// <returns>True if it is, false if not.</returns>
     private static Boolean ExcelInstalled()
     {
-      // Get the type of application corresponding to Excel.
-      Type fType = Type.GetTypeFromProgID("Excel.Application");
+      try
+      {
+        // Get the type of application corresponding to Excel.
+        Type fType = Type.GetTypeFromProgID("Excel.Application");
 
-      // We have it if we successfully obtain a type for it.
-      return fType != null;
+        // We have it if we successfully obtain a type for it.
+        return fType != null;
+      }
+      catch (NotImplementedException)
+      {
+        // Where ProgIDs cannot be looked up (Mono), we have it if its application can be created.
+        try
+        {
+          return Microsoft.VisualBasic.Interaction.CreateObject("Excel.Application") != null;
+        }
+        catch
+        {
+          return false;
+        }
+      }
     }
 
     /// <summary>

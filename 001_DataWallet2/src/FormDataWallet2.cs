@@ -205,7 +205,7 @@ namespace DataWallet2
             // String sort and field-type sorting are static settings, so they apply to every grid.
             TabbedDataHandler.FieldTypeBase.StringSortOverride =
                 CurrentConfiguration.SortStringsCaseInsensitive ?
-                FieldTypeBase.ESortOverride.CaseInsensitive :
+                FieldTypeBase.ESortOverride.IgnoreCase :
                 FieldTypeBase.ESortOverride.CaseSensitive;
 
             TabbedDataGridView.SortByFieldType = CurrentConfiguration.SortFieldsByType;
@@ -219,12 +219,12 @@ namespace DataWallet2
             TheTreeView.ForeColor = Color.FromKnownColor(CurrentConfiguration.TreeForeroundColor);
             TheTreeView.BackColor = Color.FromKnownColor(CurrentConfiguration.TreeBackroundColor);
 
-            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.GridBackground, CurrentConfiguration.GridBackgroundKnownColor);
-            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.GridForeground, CurrentConfiguration.GridForegroundKnownColor);
-            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.HeaderForeground, CurrentConfiguration.GridHeaderForegroundKnownColor);
-            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.HeaderBackground, CurrentConfiguration.GridHeaderBackgroundKnownColor);
-            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.CellWarning, CurrentConfiguration.GridCellWarningKnownColor);
-            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.CellError, CurrentConfiguration.GridCellErrorKnownColor);
+            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.Background, CurrentConfiguration.GridBackgroundKnownColor);
+            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.Foreground, CurrentConfiguration.GridForegroundKnownColor);
+            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.HeaderForeColor, CurrentConfiguration.GridHeaderForegroundKnownColor);
+            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.HeaderBackColor, CurrentConfiguration.GridHeaderBackgroundKnownColor);
+            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.Warning, CurrentConfiguration.GridCellWarningKnownColor);
+            TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.Error, CurrentConfiguration.GridCellErrorKnownColor);
             TabbedDataGridView.SetUserKnownColor(TabbedDataGridView.EUserColor.SelectionBackground, CurrentConfiguration.GridSelectionBackgroundColor);
             this.TheGrid.Grid.SetUserColor(TabbedDataGridView.EUserColor.SelectionForeground, CurrentConfiguration.GridSelectionForegroundColor);
 
@@ -1018,7 +1018,7 @@ namespace DataWallet2
             try
             {
                 if (frp.SingleGrid)
-                    b = TabbedGrid.HandleFindReplace(frp, ref fresult);
+                    b = TabbedGrid.HandleFindReplace(frp, out fresult);
                 else
                 {
                     b = ProcessGlobalFindReplace(frp, out fresult);
@@ -1090,7 +1090,7 @@ namespace DataWallet2
                 frp.TheGrid = TheGrid;
                 // HandleFindReplace works on the form's grid, which now holds the selected
                 // dataset. frp.TheGrid is set only for this call and cleared right after.
-                b = TabbedGrid.HandleFindReplace(frp, ref frTrial);
+                b = TabbedGrid.HandleFindReplace(frp, out frTrial);
                 frp.TheGrid = null;
 
                 // Bail out as soon as we encounter an error
@@ -2823,7 +2823,7 @@ namespace DataWallet2
             {
                 char cDelim = CurrentConfiguration.GetDelimiter();
                 bool bHasHeader = CurrentConfiguration.DataHasHeader;
-                TabbedData? td = TabbedFileHandler.LoadFile(sFileNamePath, cDelim, bHasHeader, ref sErr);
+                TabbedData? td = TabbedFileHandler.LoadFile(sFileNamePath, cDelim, bHasHeader, out sErr);
                 if (td == null)
                     throw new ApplicationException($"Loading text: {sErr}");
                 nd = new NamedDataset(Path.GetFileNameWithoutExtension(sFileNamePath), td);
@@ -2875,7 +2875,7 @@ namespace DataWallet2
                 char cDelim = CurrentConfiguration.GetDelimiter();
                 bool bHasHeader= CurrentConfiguration.DataHasHeader;
                 TabbedData.ESaveOptions eso=CurrentConfiguration.GetSaveOptions();
-                if (!TabbedFileHandler.SaveFile(nd.Dataset, sFileNamePath, cDelim, eso, ref sErr))
+                if (!TabbedFileHandler.SaveFile(nd.Dataset, sFileNamePath, cDelim, eso, out sErr))
                     throw new ApplicationException(sErr);
             }
             catch (Exception ex)
@@ -3087,7 +3087,7 @@ namespace DataWallet2
                 return;
             }
 
-            if (PatternFieldsList.ReadXmlList(sFileNamePath, ref sErr) == null)
+            if (PatternFieldsList.ReadXmlList(sFileNamePath, out sErr) == null)
             {
                 MessageBox.Show(this, sErr, "Error Loading Patterns");
                 return;

@@ -148,30 +148,39 @@ namespace DataWallet2
                 {
                 try
                     {
-                    // The ACL denies the NetworkService account and grants the current user
-                    // read/write and the token owner full control.
-                    var networkSid = new SecurityIdentifier ( WellKnownSidType.NetworkServiceSid, null );
-                    var currentIdentity = WindowsIdentity.GetCurrent ( );
-                    var userSid = currentIdentity.User;
-                    PipeSecurity pipeAccess = new PipeSecurity ( );
-                    PipeAccessRule par = new PipeAccessRule ( networkSid, PipeAccessRights.ReadWrite, AccessControlType.Deny );
-                    pipeAccess.AddAccessRule ( par );
-                    if ( userSid != null )
+                    try
                         {
-                        par = new PipeAccessRule ( userSid, PipeAccessRights.ReadWrite, AccessControlType.Allow );
+                        // The ACL denies the NetworkService account and grants the current user
+                        // read/write and the token owner full control.
+                        var networkSid = new SecurityIdentifier ( WellKnownSidType.NetworkServiceSid, null );
+                        var currentIdentity = WindowsIdentity.GetCurrent ( );
+                        var userSid = currentIdentity.User;
+                        PipeSecurity pipeAccess = new PipeSecurity ( );
+                        PipeAccessRule par = new PipeAccessRule ( networkSid, PipeAccessRights.ReadWrite, AccessControlType.Deny );
                         pipeAccess.AddAccessRule ( par );
-                        }
-                    var ownerId = currentIdentity.Owner;
-                    if ( ownerId != null )
-                        {
-                        par = new PipeAccessRule ( ownerId, PipeAccessRights.FullControl, AccessControlType.Allow );
-                        pipeAccess.AddAccessRule ( par );
-                        }
+                        if ( userSid != null )
+                            {
+                            par = new PipeAccessRule ( userSid, PipeAccessRights.ReadWrite, AccessControlType.Allow );
+                            pipeAccess.AddAccessRule ( par );
+                            }
+                        var ownerId = currentIdentity.Owner;
+                        if ( ownerId != null )
+                            {
+                            par = new PipeAccessRule ( ownerId, PipeAccessRights.FullControl, AccessControlType.Allow );
+                            pipeAccess.AddAccessRule ( par );
+                            }
 
-                    // Only one server instance is allowed and the buffer sizes of 0 leave sizing
-                    // to the system. PipeOptions.Asynchronous is required for
-                    // BeginWaitForConnection.
-                    _namedPipeServerStream = new NamedPipeServerStream ( PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, pipeAccess );
+                        // Only one server instance is allowed and the buffer sizes of 0 leave sizing
+                        // to the system. PipeOptions.Asynchronous is required for
+                        // BeginWaitForConnection.
+                        _namedPipeServerStream = new NamedPipeServerStream ( PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0, pipeAccess );
+                        }
+                    catch ( Exception ex ) when ( ex is NotImplementedException || ex is PlatformNotSupportedException )
+                        {
+                        // Where Windows identities or pipe access rules are not supported (Mono),
+                        // the server is made without the access rules.
+                        _namedPipeServerStream = new NamedPipeServerStream ( PipeName, PipeDirection.In, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous, 0, 0 );
+                        }
                     _namedPipeServerStream.BeginWaitForConnection ( ServerCallback, _namedPipeServerStream );
                     }
                 catch ( Exception ex )
@@ -244,7 +253,7 @@ namespace DataWallet2
                 }
             }
 
-        void IDisposable.Dispose( )
+        public void Dispose( )
             {
             if ( _namedPipeServerStream != null ) _namedPipeServerStream.Dispose ( );
             if ( _mutexApplication != null ) _mutexApplication.Dispose ( );

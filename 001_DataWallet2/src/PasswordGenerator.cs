@@ -196,8 +196,8 @@ namespace DataWallet2
                 {
                 str = GenerateRandomWord ( sCharSet );
                 // Next excludes its upper bound, so the target length num falls between ichMin and
-                // ichMax - 1.
-                int num = rnd.Next ( ichMin, ichMax );
+                // ichMax.
+                int num = rnd.Next ( ichMin, ichMax + 1 );
                 while ( str.Length > num )
                     str = DeleteRandomChar ( str );
                 while ( str.Length < num )
@@ -227,7 +227,7 @@ namespace DataWallet2
             int num = rnd.Next ( MinChars, MaxChars );
             while ( str1.Length < num )
                 {
-                int index = rnd.Next ( sTempCharSet.Length - 1 );
+                int index = rnd.Next ( sTempCharSet.Length );
                 char ch = sTempCharSet [ index ];
                 string str2 = ch.ToString ( );
                 str1 += str2;
@@ -241,13 +241,13 @@ namespace DataWallet2
             // An empty string is returned unchanged.
             if ( sin.Length == 0 )
                 return sin;
-            int index = rnd.Next ( sin.Length - 1 );
+            int index = rnd.Next ( sin.Length );
             return sin.Remove ( index, 1 );
             }
 
         protected static string AddRandomChar( string sin, string sCharSetUse )
             {
-            var ach = sCharSetUse [ rnd.Next ( sCharSetUse.Length - 1 ) ].ToString ( );
+            var ach = sCharSetUse [ rnd.Next ( sCharSetUse.Length ) ].ToString ( );
             return sin + ach;
             }
         }

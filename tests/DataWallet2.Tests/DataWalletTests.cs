@@ -1,0 +1,191 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using TabbedDataHandler;
+using Xunit;
+using ZenraTra.Config;
+using ZenraTra.Forms;
+
+namespace DataWallet2.Tests
+{
+    public class DataWalletTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "DataWalletTests" + Guid.NewGuid().ToString("N"));
+
+        public DataWalletTests() { Directory.CreateDirectory(dir); }
+        public void Dispose() { Directory.Delete(dir, true); }
+
+        string FilePath(string name) => Path.Combine(dir, name);
+
+        static string Rows(TabbedData tbd) => string.Join(" ", tbd.Data.Select(r => string.Join("|", r)));
+
+        static string Describe(DW2Doc doc) => string.Join(" / ", doc.Datasets.Select(nd =>
+            nd.Name + ": " + string.Join(",", nd.Dataset.Fields.Select(f => f.Name)) + ": " + Rows(nd.Dataset)));
+        const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        static DW2Doc SampleWallet()
+        {
+            DW2Doc doc = DW2Doc.CreateEmptyDocument();
+            doc.Datasets[0].Dataset.Data[0][0] = "bank.example";
+            doc.Datasets[0].Dataset.Data[0][2] = "S3cr&t<pw>";
+            NamedDataset nd = DW2Doc.CreateEmptyDataset();
+            nd.Name = "Cards";
+            nd.Dataset.Data[2][1] = "4111 1111";
+            doc.Datasets.Add(nd);
+            return doc;
+        }
+
+        [Fact]
+        public void EncryptedWalletLoadsBackWithItsPassword()
+        {
+            DW2Doc doc = SampleWallet();
+            string path = FilePath("home.dw2xz");
+            Assert.True(doc.SaveZipEncrypt(path, "pa55word", out string msg), msg);
+            Assert.DoesNotContain("bank.example", File.ReadAllText(path));
+
+            Assert.True(DW2Doc.Load(path, "pa55word", out DW2Doc back, out msg), msg);
+            Assert.Equal(Describe(doc), Describe(back));
+            Assert.Contains("Website,Username,Password: bank.example||S3cr&t<pw>", Describe(back));
+            Assert.Equal("pa55word", back.Password);
+            Assert.False(back.IsDirty());
+        }
+
+        [Fact]
+        public void WrongPasswordFailsWithAMessage()
+        {
+            string path = FilePath("home.dw2xz");
+            Assert.True(SampleWallet().SaveZipEncrypt(path, "right", out string msg), msg);
+            Assert.False(DW2Doc.Load(path, "wrong", out DW2Doc doc, out msg));
+            Assert.Null(doc);
+            Assert.False(string.IsNullOrWhiteSpace(msg));
+        }
+
+        [Fact]
+        public void PlainDw2RoundTripsWithoutPassword()
+        {
+            DW2Doc doc = SampleWallet();
+            string path = FilePath("home.dw2");
+            Assert.True(doc.Save(path, null, out string msg), msg); // as SaveUnencrypted does
+            string text = File.ReadAllText(path);
+            Assert.StartsWith("<?xml", text.TrimStart('\uFEFF'));
+            Assert.Contains("bank.example", text);
+
+            Assert.True(DW2Doc.Load(path, null, out DW2Doc back, out msg), msg);
+            Assert.Equal(Describe(doc), Describe(back));
+            Assert.Equal(doc.PrettyName, back.PrettyName);
+        }
+
+        [Fact]
+        public void RecoverBringsBackEarlierRows()
+        {
+            DW2Doc.ClearRecoveries();
+            try
+            {
+                NamedDataset nd = DW2Doc.CreateEmptyDocument().Datasets[0];
+                nd.Dataset.Data[0][0] = "v1";
+                Assert.False(DW2Doc.Recover(nd));
+                DW2Doc.PushRecovery(nd); // baseline, as LoadGrid does
+                foreach (string v in new[] { "v2", "v3" })
+                {   // as SaveUpdatedDatasetGridIf: push the old content, then replace it
+                    DW2Doc.PushRecovery(nd);
+                    var edited = new TabbedData(nd.Dataset, true);
+                    edited.Data[0][0] = v;
+                    nd.Dataset = edited;
+                }
+                nd.Dataset.Data[1][1] = "unsaved";
+                Assert.Equal(3, DW2Doc.RecoveryCount(nd));
+
+                Assert.True(DW2Doc.Recover(nd));
+                Assert.Equal("v2|| || ||", Rows(nd.Dataset));
+                Assert.True(DW2Doc.Recover(nd));
+                Assert.Equal("v1|| || ||", Rows(nd.Dataset));
+                // the final baseline is only peeked (RecoverCurrentGrid), so it stays available
+                nd.Dataset.Data[0][0] = "changed";
+                Assert.Equal("v1|| || ||", Rows(DW2Doc.PopRecovery(nd, true)));
+                Assert.Equal(1, DW2Doc.RecoveryCount(nd));
+            }
+            finally { DW2Doc.ClearRecoveries(); }
+        }
+
+        [Fact]
+        public void ConfiguratorKeepsEulaHashesAndHistory()
+        {
+            string oldPath = XMLConfig.ConfigurationPath;
+            PatternFieldsList oldFields = TabbedField.CurrentDynamicFields;
+            try
+            {
+                XMLConfig.ConfigurationPath = dir;
+                string f1 = FilePath("one.dw2xz"), f2 = FilePath("two.dw2xz"), gone = FilePath("gone.dw2xz");
+                File.WriteAllText(f1, "x");
+                File.WriteAllText(f2, "x");
+
+                Configurator cfg = Configurator.Load(); // no file yet: defaults
+                Assert.Equal(Configurator.EEULAState.Ask, cfg.EulaState);
+                cfg.EulaState = Configurator.EEULAState.Accept;
+                cfg.RegisterFileAccess(gone, "pw0");
+                cfg.RegisterFileAccess(f1, "pw1");
+                cfg.RegisterFileAccess(f2, "pw2");
+                cfg.RegisterFileAccess(f1, "pw1b");
+                Assert.True(cfg.Save(out string msg), msg);
+                Assert.Single(Directory.GetFiles(dir, "Settings.xml", SearchOption.AllDirectories));
+
+                Configurator back = Configurator.Load();
+                Assert.Equal(Configurator.EEULAState.Accept, back.EulaState);
+                Assert.Equal(FormPassword.HashPassword("pw1b", FormPassword.EHash.SHA2), back.GetStoredHashForFile(f1));
+                Assert.Equal(FormPassword.HashPassword("pw2", FormPassword.EHash.SHA2), back.GetStoredHashForFile(f2.ToUpperInvariant()));
+                Assert.Null(back.GetStoredHashForFile(gone));
+                Assert.Equal(new[] { f1, f2 }, back.ListFileHistory);
+                Assert.Equal(f1, back.LastFileLoaded);
+            }
+            finally { XMLConfig.ConfigurationPath = oldPath; TabbedField.CurrentDynamicFields = oldFields; }
+        }
+
+        [Fact]
+        public void SecondInstancePayloadReachesTheFirst()
+        {
+            using (var mxp = new MXPBasic())
+            {
+                string id = Guid.NewGuid().ToString("N");
+                Type t = typeof(MutexNamedPipe<MXPBasicPayload>);
+                t.GetField("MutexName", Private).SetValue(mxp, "MNP_Mutex-Test" + id); // MXPBasic takes no names:
+                t.GetField("PipeName", Private).SetValue(mxp, "MNP_Pipe-Test" + id);   // keep parallel runs apart
+                Assert.True(mxp.InitializeFirstInstance(out string msg), msg);
+                Assert.False(mxp.PayloadAvailable(out _));
+
+                var sent = new MXPBasicPayload { CommandLineArguments = { "/quiet", "/home/me/My Wallet.dw2xz", "secret" } };
+                Assert.True(mxp.SendPayload(sent, out msg), msg);
+
+                MXPBasicPayload got = null;
+                var sw = Stopwatch.StartNew();
+                while (!mxp.PayloadAvailable(out got) && sw.Elapsed < TimeSpan.FromSeconds(5))
+                    Thread.Sleep(20);
+                Assert.NotNull(got);
+                Assert.Equal(sent.CommandLineArguments, got.CommandLineArguments);
+                Assert.False(got.SignalQuit);
+            }
+        }
+
+        [Fact]
+        public void PasswordGeneratorHonoursCharSetAndLengths()
+        {
+            string oldSet = PasswordGenerator.CharSet;
+            int oldMin = PasswordGenerator.MinChars, oldMax = PasswordGenerator.MaxChars;
+            const string set = "abcdefghijkmnpqrstuvwxyz#";
+            try
+            {
+                PasswordGenerator.CharSet = set; PasswordGenerator.MinChars = 3; PasswordGenerator.MaxChars = 5;
+                var pws = Enumerable.Range(0, 200).Select(_ => PasswordGenerator.Password()).ToList();
+                Assert.All(pws, pw => Assert.InRange(pw.Length, 3, 5));
+                Assert.All(pws, pw => Assert.True(pw.All(ch => set.IndexOf(ch) >= 0), pw));
+                Assert.Contains(pws, pw => pw.Length == 3);
+                Assert.Contains(pws, pw => pw.Length == 5);
+                Assert.Contains(pws, pw => pw.Contains('#'));
+                Assert.Equal(pws.Count, pws.Distinct().Count());
+            }
+            finally { PasswordGenerator.CharSet = oldSet; PasswordGenerator.MaxChars = oldMax; PasswordGenerator.MinChars = oldMin; }
+        }
+    }
+}
