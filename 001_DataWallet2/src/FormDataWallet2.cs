@@ -3015,7 +3015,7 @@ namespace DataWallet2
                 sHelpFile = Configurator.HelpUsersGuide;
 
             string sFile = Path.Combine(Configurator.HelpDirectory, sHelpFile);
-            Process.Start(new ProcessStartInfo(BrowserLauncher.UrlFromFileName(sFile, sBookmark)) { WorkingDirectory = Configurator.HelpDirectory });
+            BrowserLauncher.ShellStart(new ProcessStartInfo(BrowserLauncher.UrlFromFileName(sFile, sBookmark)) { WorkingDirectory = Configurator.HelpDirectory });
         }
         /// <summary>
         /// A shortcut requires registered document types and a saved wallet path. The created flag

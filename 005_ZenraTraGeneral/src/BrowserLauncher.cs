@@ -145,9 +145,25 @@ namespace ZenraTra.General
             {
                 // Default passes the URL itself to the shell, which opens it with the registered
                 // handler.
-                Process.Start(sCommand);
+                ShellStart(new ProcessStartInfo(sCommand));
             }
             return true;
+        }
+
+        /// <summary>
+        /// Starts psi through the shell. Mono's shell execute does not hand a URL or document to the
+        /// desktop, so there xdg-open opens it instead.
+        /// </summary>
+        public static Process ShellStart(ProcessStartInfo psi)
+        {
+            try
+            {
+                return Process.Start(psi);
+            }
+            catch (System.ComponentModel.Win32Exception) when (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                return Process.Start(new ProcessStartInfo("xdg-open", "\"" + psi.FileName + "\"") { WorkingDirectory = psi.WorkingDirectory, UseShellExecute = false });
+            }
         }
 
         private static int ScanForStringBreak(string s) 
