@@ -101,6 +101,14 @@ namespace TabbedPrint
         {
             base.OnPrintPage(ev);
 
+            // Mono's printer page (libgdiplus) places text in points but lines and clipping in
+            // hundredths of an inch; in points scaled to hundredths both agree, at the same size.
+            if (!PrintController.IsPreview && Type.GetType("Mono.Runtime") != null)
+            {
+                ev.Graphics.PageUnit = GraphicsUnit.Point;
+                ev.Graphics.Transform = new System.Drawing.Drawing2D.Matrix(0.72F, 0, 0, 0.72F, 0, 0);
+            }
+
             // With no single set given, each pass starts the next set from the list and clears it
             // once that set is done; a given set is printed alone and never cleared.
             if (TheDataset == null)
