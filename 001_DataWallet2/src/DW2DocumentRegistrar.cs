@@ -56,7 +56,7 @@ namespace DataWallet2
         /// </summary>
         protected static RegHandler.DocType[] theDocTypes =
         {
-                new RegHandler.DocType(DW2Doc.StandardExtension, "DataWallet2.Encrypted", "DataWallet2 Encrypted Document", 0, @"Images\Wallet.ico")
+                new RegHandler.DocType(DW2Doc.StandardExtension, "DataWallet2.Encrypted", "DataWallet2 Encrypted Document", 0, System.IO.Path.Combine("Images", "Wallet.ico"))
         };
     }
 }

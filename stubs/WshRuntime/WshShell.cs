@@ -27,7 +27,10 @@ namespace IWshRuntimeLibrary
 
     public interface IWshCollection
     {
-        /// <summary>The folder for a name; an empty string for a name it does not know.</summary>
+        /// <summary>
+        /// The folder for a name; an empty string for a name it does not know. The desktop folder is
+        /// created if missing, as Windows always has one.
+        /// </summary>
         object Item(ref object Index);
     }
 
@@ -38,7 +41,7 @@ namespace IWshRuntimeLibrary
             if (!(Index is string name)) throw new ArgumentException("Special folders are named by a string.");
             switch (name.ToLowerInvariant())
             {
-                case "desktop": return Folder(Environment.SpecialFolder.DesktopDirectory);
+                case "desktop": return Directory.CreateDirectory(Folder(Environment.SpecialFolder.DesktopDirectory)).FullName;
                 case "allusersdesktop": return Folder(Environment.SpecialFolder.CommonDesktopDirectory);
                 case "allusersstartmenu": return Folder(Environment.SpecialFolder.CommonStartMenu);
                 case "allusersprograms": return Folder(Environment.SpecialFolder.CommonPrograms);
