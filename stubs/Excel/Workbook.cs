@@ -71,9 +71,8 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Writes the workbook. The extension picks the format: ".xls" writes an .xls file, ".xlsx" an
-        /// .xlsx file; with any other or no extension, the extension of the workbook's present format is
-        /// added (".xlsx" for a new workbook). Only the file name is used: every other argument must be
+        /// Writes the workbook in its present format (.xlsx for a new workbook); with any other or no
+        /// extension, that format's extension is added. Only the file name is used: every other argument must be
         /// missing, except AccessMode, which changes nothing here.
         /// </summary>
         public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword,
@@ -96,8 +95,8 @@ namespace Microsoft.Office.Interop.Excel
             var full = Path.GetFullPath(name);
             var ext = Path.GetExtension(full).ToLowerInvariant();
             if (ext != ".xls" && ext != ".xlsx") full += Book is HSSFWorkbook ? ".xls" : ".xlsx";
-            bool xls = IsXls(full);
-            if (xls != (Book is HSSFWorkbook)) ConvertTo(xls);
+            if (IsXls(full) != (Book is HSSFWorkbook))
+                throw new NotSupportedException("The Excel stand-in saves a workbook only in the format it has.");
             Write(full);
             path = full;
         }
@@ -217,57 +216,6 @@ namespace Microsoft.Office.Interop.Excel
             if (cell.CellStyle.GetDataFormatString() == format) return;
             var index = book.CreateDataFormat().GetFormat(format);
             Restyle(cell, "format=" + index, s => s.DataFormat = index);
-        }
-
-        /// <summary>
-        /// Moves the workbook to the other file format (for SaveAs with the other extension): sheets,
-        /// values, bold, fill, borders, number formats, column widths and the active sheet are carried over.
-        /// </summary>
-        private void ConvertTo(bool xls)
-        {
-            var old = book;
-            book = xls ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook();
-            styles.Clear();
-            fonts.Clear();
-            var wrappers = new Dictionary<ISheet, Worksheet>(sheets);
-            sheets.Clear();
-
-            for (int i = 0; i < old.NumberOfSheets; i++)
-            {
-                var from = old.GetSheetAt(i);
-                var to = book.CreateSheet(from.SheetName);
-                int lastCol = -1;
-                foreach (IRow row in from)
-                {
-                    var newRow = to.CreateRow(row.RowNum);
-                    foreach (ICell c in row)
-                    {
-                        var cell = newRow.CreateCell(c.ColumnIndex);
-                        switch (c.CellType)
-                        {
-                            case CellType.Numeric: cell.SetCellValue(c.NumericCellValue); break;
-                            case CellType.String: cell.SetCellValue(c.StringCellValue); break;
-                            case CellType.Boolean: cell.SetCellValue(c.BooleanCellValue); break;
-                            case CellType.Formula: cell.SetCellFormula(c.CellFormula); break;
-                            case CellType.Error: cell.SetCellErrorValue(c.ErrorCellValue); break;
-                        }
-                        if (IsBold(old, c)) SetBold(cell, true);
-                        var fill = GetFill(old, c);
-                        if (fill.HasValue) SetFill(cell, fill.Value);
-                        if (HasBorders(c)) SetBorders(cell, true);
-                        if (c.CellStyle.DataFormat != 0) SetNumberFormat(cell, c.CellStyle.GetDataFormatString());
-                        lastCol = Math.Max(lastCol, c.ColumnIndex);
-                    }
-                }
-                for (int col = 0; col <= lastCol; col++) to.SetColumnWidth(col, from.GetColumnWidth(col));
-            }
-            if (book.NumberOfSheets > 0) Activate(book, old.ActiveSheetIndex);
-            foreach (var pair in wrappers)
-            {
-                var moved = book.GetSheetAt(old.GetSheetIndex(pair.Key));
-                pair.Value.Sheet = moved;
-                sheets[moved] = pair.Value;
-            }
         }
     }
 
