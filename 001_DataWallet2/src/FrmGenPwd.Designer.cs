@@ -30,7 +30,6 @@ namespace DataWallet2
     {
       this.lblCharSet = new System.Windows.Forms.Label();
       this.tbxCharSet = new System.Windows.Forms.TextBox();
-      this.lblCharSetInfo = new System.Windows.Forms.Label();
       this.lblMinChars = new System.Windows.Forms.Label();
       this.nudMinChars = new System.Windows.Forms.NumericUpDown();
       this.lblMaxChars = new System.Windows.Forms.Label();
@@ -57,16 +56,6 @@ namespace DataWallet2
       this.tbxCharSet.Name = "tbxCharSet";
       this.tbxCharSet.Size = new System.Drawing.Size(536, 21);
       this.tbxCharSet.TabIndex = 1;
-      this.tbxCharSet.TextChanged += new System.EventHandler(this.tbxCharSet_TextChanged);
-      // 
-      // lblCharSetInfo
-      // 
-      this.lblCharSetInfo.AutoSize = true;
-      this.lblCharSetInfo.Location = new System.Drawing.Point(12, 56);
-      this.lblCharSetInfo.Name = "lblCharSetInfo";
-      this.lblCharSetInfo.Size = new System.Drawing.Size(66, 13);
-      this.lblCharSetInfo.TabIndex = 2;
-      this.lblCharSetInfo.Text = "0 characters";
       // 
       // lblMinChars
       // 
@@ -143,7 +132,6 @@ namespace DataWallet2
       this.Controls.Add(this.lblMaxChars);
       this.Controls.Add(this.nudMinChars);
       this.Controls.Add(this.lblMinChars);
-      this.Controls.Add(this.lblCharSetInfo);
       this.Controls.Add(this.tbxCharSet);
       this.Controls.Add(this.lblCharSet);
       this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -153,7 +141,6 @@ namespace DataWallet2
       this.ShowInTaskbar = false;
       this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
       this.Text = "Password Generation Options";
-      this.Load += new System.EventHandler(this.FrmGenPwd_Load);
       ((System.ComponentModel.ISupportInitialize)(this.nudMinChars)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this.nudMaxChars)).EndInit();
       this.ResumeLayout(false);
@@ -164,7 +151,6 @@ namespace DataWallet2
 
     private System.Windows.Forms.Label lblCharSet;
     private System.Windows.Forms.TextBox tbxCharSet;
-    private System.Windows.Forms.Label lblCharSetInfo;
     private System.Windows.Forms.Label lblMinChars;
     private System.Windows.Forms.NumericUpDown nudMinChars;
     private System.Windows.Forms.Label lblMaxChars;

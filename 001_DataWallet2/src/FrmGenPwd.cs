@@ -67,10 +67,9 @@ namespace DataWallet2
     }
 
     /// <summary>
-    /// PasswordGenerator's rules: a valid character set (PasswordGenerator.ValidCharSet: at least
-    /// 20 characters, none repeated, none of the invalid ones), a minimum of at least 2, a maximum
-    /// of at least 4, and the minimum not above the maximum (PasswordGenerator would otherwise
-    /// silently lower the minimum).
+    /// PasswordGenerator's rules (PasswordGenerator.Ready): a valid character set (at least 20
+    /// characters, none repeated, none of the invalid ones), a minimum of at least 2 and a maximum
+    /// of at least 4.
     /// </summary>
     private bool ValidateSettings(out string sMsg)
     {
@@ -86,8 +85,6 @@ namespace DataWallet2
         sMsg = "The minimum length must be at least 2.";
       else if (iMax < 4)
         sMsg = "The maximum length must be at least 4.";
-      else if (iMin > iMax)
-        sMsg = "The minimum length must not be greater than the maximum length.";
 
       return sMsg == null;
     }
@@ -97,22 +94,6 @@ namespace DataWallet2
       string[] asNames = Array.ConvertAll(PasswordGenerator.InvalidChars(),
         ch => ch == ' ' ? "space" : ch.ToString());
       return string.Join(" ", asNames);
-    }
-
-    private void UpdateCharSetInfo()
-    {
-      lblCharSetInfo.Text = string.Format("{0} characters (at least 20, each only once; not {1})",
-        tbxCharSet.TextLength, DescribeInvalidChars());
-    }
-
-    private void FrmGenPwd_Load(object sender, EventArgs e)
-    {
-      UpdateCharSetInfo();
-    }
-
-    private void tbxCharSet_TextChanged(object sender, EventArgs e)
-    {
-      UpdateCharSetInfo();
     }
 
     /// <summary>

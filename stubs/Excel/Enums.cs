@@ -16,7 +16,5 @@ namespace Microsoft.Office.Interop.Excel
     public enum XlLineStyle
     {
         xlContinuous = 1,
-        // What Borders.LineStyle reads back for a cell without borders.
-        xlLineStyleNone = -4142,
     }
 }

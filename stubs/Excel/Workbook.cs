@@ -72,8 +72,7 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>
         /// Writes the workbook in its present format (.xlsx for a new workbook); with any other or no
-        /// extension, that format's extension is added. Only the file name is used: every other argument must be
-        /// missing, except AccessMode, which changes nothing here.
+        /// extension, that format's extension is added. Only the file name is used.
         /// </summary>
         public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword,
             object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode,
@@ -81,17 +80,6 @@ namespace Microsoft.Office.Interop.Excel
         {
             if (!(Filename is string name) || name.Length == 0)
                 throw new ArgumentException("SaveAs needs a file name.", nameof(Filename));
-            Unsupported(FileFormat, nameof(FileFormat));
-            Unsupported(Password, nameof(Password));
-            Unsupported(WriteResPassword, nameof(WriteResPassword));
-            Unsupported(ReadOnlyRecommended, nameof(ReadOnlyRecommended));
-            Unsupported(CreateBackup, nameof(CreateBackup));
-            Unsupported(ConflictResolution, nameof(ConflictResolution));
-            Unsupported(AddToMru, nameof(AddToMru));
-            Unsupported(TextCodepage, nameof(TextCodepage));
-            Unsupported(TextVisualLayout, nameof(TextVisualLayout));
-            Unsupported(Local, nameof(Local));
-
             var full = Path.GetFullPath(name);
             var ext = Path.GetExtension(full).ToLowerInvariant();
             if (ext != ".xls" && ext != ".xlsx") full += Book is HSSFWorkbook ? ".xls" : ".xlsx";
@@ -121,11 +109,6 @@ namespace Microsoft.Office.Interop.Excel
 
         internal static bool IsMissing(object arg) => arg == null || arg is System.Reflection.Missing;
 
-        private static void Unsupported(object arg, string name)
-        {
-            if (!IsMissing(arg)) throw new NotSupportedException("The Excel stand-in does not support the SaveAs argument " + name + ".");
-        }
-
         /// <summary>The one Worksheet object for an NPOI sheet, so casts and comparisons work as in Excel.</summary>
         internal Worksheet Wrap(ISheet sheet)
         {
@@ -148,8 +131,6 @@ namespace Microsoft.Office.Interop.Excel
             cell.CellStyle = style;
         }
 
-        internal static bool IsBold(IWorkbook wb, ICell cell) => cell.CellStyle.GetFont(wb).IsBold;
-
         internal void SetBold(ICell cell, bool bold)
         {
             var font = cell.CellStyle.GetFont(book);
@@ -165,21 +146,8 @@ namespace Microsoft.Office.Interop.Excel
             Restyle(cell, "font=" + changed.Index, s => s.SetFont(changed));
         }
 
-        /// <summary>The solid fill of a cell as an OLE colour (0x00BBGGRR), or null when it has none.</summary>
-        internal static int? GetFill(IWorkbook wb, ICell cell)
-        {
-            var style = cell.CellStyle;
-            if (style.FillPattern != FillPattern.SolidForeground) return null;
-            byte[] rgb = style is XSSFCellStyle xs
-                ? xs.FillForegroundXSSFColor?.RGB
-                : ((HSSFWorkbook)wb).GetCustomPalette().GetColor(style.FillForegroundColor)?.RGB;
-            if (rgb == null) return null;
-            return rgb[0] | rgb[1] << 8 | rgb[2] << 16;
-        }
-
         internal void SetFill(ICell cell, int ole)
         {
-            if (GetFill(book, cell) == ole) return;
             byte r = (byte)(ole & 0xFF), g = (byte)(ole >> 8 & 0xFF), b = (byte)(ole >> 16 & 0xFF);
             Restyle(cell, "fill=" + ole, s =>
             {
@@ -195,27 +163,10 @@ namespace Microsoft.Office.Interop.Excel
             });
         }
 
-        internal static bool HasBorders(ICell cell)
+        /// <summary>Thin lines on all four sides of the cell.</summary>
+        internal void SetBorders(ICell cell)
         {
-            var s = cell.CellStyle;
-            return s.BorderTop != BorderStyle.None && s.BorderBottom != BorderStyle.None
-                && s.BorderLeft != BorderStyle.None && s.BorderRight != BorderStyle.None;
-        }
-
-        /// <summary>Thin lines on all four sides of the cell, or none.</summary>
-        internal void SetBorders(ICell cell, bool on)
-        {
-            var line = on ? BorderStyle.Thin : BorderStyle.None;
-            var s0 = cell.CellStyle;
-            if (s0.BorderTop == line && s0.BorderBottom == line && s0.BorderLeft == line && s0.BorderRight == line) return;
-            Restyle(cell, "borders=" + on, s => s.BorderTop = s.BorderBottom = s.BorderLeft = s.BorderRight = line);
-        }
-
-        internal void SetNumberFormat(ICell cell, string format)
-        {
-            if (cell.CellStyle.GetDataFormatString() == format) return;
-            var index = book.CreateDataFormat().GetFormat(format);
-            Restyle(cell, "format=" + index, s => s.DataFormat = index);
+            Restyle(cell, "borders", s => s.BorderTop = s.BorderBottom = s.BorderLeft = s.BorderRight = BorderStyle.Thin);
         }
     }
 
@@ -228,14 +179,12 @@ namespace Microsoft.Office.Interop.Excel
 
         public int Count => wb.Book.NumberOfSheets;
 
-        /// <summary>A Worksheet by number (from 1) or by name.</summary>
+        /// <summary>A Worksheet by number, from 1.</summary>
         public object this[object Index]
         {
             get
             {
                 var book = wb.Book;
-                if (Index is string name)
-                    return wb.Wrap(book.GetSheet(name) ?? throw new ArgumentException("No worksheet is named '" + name + "'.", nameof(Index)));
                 int i = Convert.ToInt32(Index);
                 if (i < 1 || i > book.NumberOfSheets)
                     throw new ArgumentOutOfRangeException(nameof(Index), i, "Worksheets are numbered from 1 to " + book.NumberOfSheets + ".");
@@ -244,24 +193,13 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Adds one worksheet, named "SheetN", before Before, after After, or (both missing) before the
-        /// active sheet as Excel does; the new sheet becomes the active one.
+        /// Adds one worksheet, named "SheetN", before the active sheet as Excel does when Before and
+        /// After are missing; the new sheet becomes the active one.
         /// </summary>
         public object Add(object Before, object After, object Count, object Type)
         {
-            if (!Workbook.IsMissing(Count) && Convert.ToInt32(Count) != 1)
-                throw new NotSupportedException("The Excel stand-in adds one sheet at a time.");
-            if (!Workbook.IsMissing(Type))
-                throw new NotSupportedException("The Excel stand-in adds only worksheets.");
-
             var book = wb.Book;
-            int pos;
-            if (Before is Worksheet before) pos = book.GetSheetIndex(before.Sheet);
-            else if (After is Worksheet after) pos = book.GetSheetIndex(after.Sheet) + 1;
-            else if (Workbook.IsMissing(Before) && Workbook.IsMissing(After)) pos = book.ActiveSheetIndex;
-            else throw new ArgumentException("Before and After take a Worksheet.");
-            if (pos < 0) throw new ArgumentException("Before or After is a sheet of another workbook.");
-
+            int pos = book.ActiveSheetIndex;
             int n = book.NumberOfSheets + 1;
             while (book.GetSheet("Sheet" + n) != null) n++;
             var sheet = book.CreateSheet("Sheet" + n);

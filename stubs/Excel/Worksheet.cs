@@ -9,7 +9,7 @@ namespace Microsoft.Office.Interop.Excel
     public class Worksheet
     {
         internal readonly Workbook Parent;
-        internal ISheet Sheet;
+        internal readonly ISheet Sheet;
 
         internal Worksheet(Workbook parent, ISheet sheet)
         {
@@ -28,11 +28,9 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        /// <summary>
-        /// The cells from Cell1 to Cell2, each an A1-style address ("C3", "$C$3", or "A1:D1" in Cell1
-        /// alone) or a Range of this sheet; Cell2 may be left out.
-        /// </summary>
-        public Range get_Range(object Cell1, object Cell2 = null) => Range.Between(this, Cell1, Cell2);
+        /// <summary>The cells from Cell1 to Cell2, each an A1-style address ("C3"); Cell2 may be missing.</summary>
+        public Range get_Range(object Cell1, object Cell2) =>
+            Range.Between(this, (string)Cell1, (string)(Workbook.IsMissing(Cell2) ? Cell1 : Cell2));
 
         /// <summary>Every column of the sheet (Count is 16384 for .xlsx, 256 for .xls); Columns[i] is column i from 1.</summary>
         public Range Columns

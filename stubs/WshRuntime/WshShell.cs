@@ -28,8 +28,8 @@ namespace IWshRuntimeLibrary
     public interface IWshCollection
     {
         /// <summary>
-        /// The folder for a name; an empty string for a name it does not know. The desktop folder is
-        /// created if missing, as Windows always has one.
+        /// The desktop folder for "Desktop", created if missing as Windows always has one; an empty
+        /// string for other names.
         /// </summary>
         object Item(ref object Index);
     }
@@ -39,29 +39,9 @@ namespace IWshRuntimeLibrary
         public object Item(ref object Index)
         {
             if (!(Index is string name)) throw new ArgumentException("Special folders are named by a string.");
-            switch (name.ToLowerInvariant())
-            {
-                case "desktop": return Directory.CreateDirectory(Folder(Environment.SpecialFolder.DesktopDirectory)).FullName;
-                case "allusersdesktop": return Folder(Environment.SpecialFolder.CommonDesktopDirectory);
-                case "allusersstartmenu": return Folder(Environment.SpecialFolder.CommonStartMenu);
-                case "allusersprograms": return Folder(Environment.SpecialFolder.CommonPrograms);
-                case "allusersstartup": return Folder(Environment.SpecialFolder.CommonStartup);
-                case "favorites": return Folder(Environment.SpecialFolder.Favorites);
-                case "fonts": return Folder(Environment.SpecialFolder.Fonts);
-                case "mydocuments": return Folder(Environment.SpecialFolder.MyDocuments);
-                case "nethood": return Folder(Environment.SpecialFolder.NetworkShortcuts);
-                case "printhood": return Folder(Environment.SpecialFolder.PrinterShortcuts);
-                case "programs": return Folder(Environment.SpecialFolder.Programs);
-                case "recent": return Folder(Environment.SpecialFolder.Recent);
-                case "sendto": return Folder(Environment.SpecialFolder.SendTo);
-                case "startmenu": return Folder(Environment.SpecialFolder.StartMenu);
-                case "startup": return Folder(Environment.SpecialFolder.Startup);
-                case "templates": return Folder(Environment.SpecialFolder.Templates);
-                default: return "";
-            }
+            if (!string.Equals(name, "Desktop", StringComparison.OrdinalIgnoreCase)) return "";
+            return Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory,
+                Environment.SpecialFolderOption.DoNotVerify)).FullName;
         }
-
-        private static string Folder(Environment.SpecialFolder folder) =>
-            Environment.GetFolderPath(folder, Environment.SpecialFolderOption.DoNotVerify);
     }
 }
