@@ -917,6 +917,9 @@ namespace DataWallet2
             if (dgvc != null)
             {
                 string sDate = DateTime.Now.ToShortDateString();
+                // A cell left in edit mode would write its old text back over the value when the
+                // edit ends, so the edit is committed first.
+                TheGrid.Grid.EndEdit();
                 dgvc.Value = sDate;
                 // Marking the cell dirty makes the grid treat the inserted value as a user edit,
                 // so it counts toward IsDirty and gets saved.
@@ -931,6 +934,7 @@ namespace DataWallet2
                 int cChanges = TheGrid.Grid.CurrentChangeCount;
 
                 string sPassword = DataWallet2Main.GeneratePassword();
+                TheGrid.Grid.EndEdit();
                 dgvc.Value = sPassword;
                 // Marking the cell dirty makes the generated password count as an edit.
                 TheGrid.Grid.NotifyCurrentCellDirty(true);
@@ -3258,7 +3262,8 @@ namespace DataWallet2
             // float.MaxValue marks "no zoom key". Only the four key values below change fDelta to
             // +1 or -1.
             float fDelta = float.MaxValue;
-            switch (e.KeyValue)
+            // The key code alone: under Mono, KeyValue also carries the modifier bits.
+            switch ((int)e.KeyCode)
             {
                 case 107:
                 case 187:

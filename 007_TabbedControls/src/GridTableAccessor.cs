@@ -14,7 +14,7 @@ namespace TabbedControls
         public override int Rows { get { return TheView.ActiveRowCount(); } }
         public override string this[int iColumn, int iRow]
         {
-            get { return TheView[iColumn,iRow].Value.ToString(); }
+            get { return TheView.GetSafeStringValue(iColumn, iRow); }
             // Writes go through the grid so the edited cell becomes current, is validated and is
             // marked dirty, the same as a user edit.
             set 

@@ -889,9 +889,13 @@ namespace TabbedControls
 						// case.
 						if (lst.Count == 1)
 							{
-							// Send data list to clipboard.
+							// Send data list to clipboard; an empty cell clears it, as SetText
+							//	takes no empty text.
 
-							Clipboard.SetText(lst[0]);
+							if (String.IsNullOrEmpty(lst[0]))
+								Clipboard.Clear();
+							else
+								Clipboard.SetText(lst[0]);
 
 							// And clear the cell contents that we just copied, by pasting a zero-length
 							//	string to the cell, indicating to delete the content.
@@ -1603,7 +1607,19 @@ namespace TabbedControls
 
 			SortingActive = true;
 
-			base.Sort(dataGridViewColumn, direction);
+			// Mono's Sort(column, direction) compares the cells as text and never raises SortCompare,
+			// so there the rows are sorted with the same comparison, and the sorted column and
+			// direction that header clicks toggle on are put back.
+			if (Type.GetType("Mono.Runtime") != null)
+				{
+				base.Sort((System.Collections.IComparer)RowComparer(dataGridViewColumn.Index, direction));
+				typeof(DataGridView).GetField("sortedColumn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(this, dataGridViewColumn);
+				SortOrder eOrder = (direction == ListSortDirection.Ascending) ? SortOrder.Ascending : SortOrder.Descending;
+				typeof(DataGridView).GetField("sortOrder", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(this, eOrder);
+				dataGridViewColumn.HeaderCell.SortGlyphDirection = eOrder;
+				}
+			else
+				base.Sort(dataGridViewColumn, direction);
 
 			// Bump changes...
 
@@ -1852,6 +1868,36 @@ namespace TabbedControls
 			// Report the 'ok' on the latest processed column...
 
 			return bRet;
+			}
+
+		// Row order for Sort under Mono: the SortCompare logic, else the cells' text. Mono sorts
+		//	its row list in place, where a row's index no longer finds its cells, so the order is
+		//	worked out first and the comparer only looks up each row's rank in it.
+
+		private IComparer<DataGridViewRow> RowComparer(int iCol, ListSortDirection direction)
+			{
+			List<DataGridViewRow> lstRows = new List<DataGridViewRow>();
+
+			foreach (DataGridViewRow dgvr in Rows)
+				if (!dgvr.IsNewRow)
+					lstRows.Add(dgvr);
+
+			lstRows.Sort((dgvr0, dgvr1) =>
+				{
+				if (!CompareCellsUsingHistory(iCol, dgvr0.Index, dgvr1.Index, out int iResult))
+					iResult = string.Compare(GetSafeStringValue(iCol, dgvr0.Index), GetSafeStringValue(iCol, dgvr1.Index));
+
+				return (direction == ListSortDirection.Ascending) ? iResult : -iResult;
+				});
+
+			Dictionary<DataGridViewRow, int> dictRank = new Dictionary<DataGridViewRow, int>();
+
+			for (int i = 0; i < lstRows.Count; i++)
+				dictRank[lstRows[i]] = i;
+
+			// The new-row placeholder stays last.
+			return Comparer<DataGridViewRow>.Create((dgvr0, dgvr1) =>
+				(dictRank.TryGetValue(dgvr0, out int i0) ? i0 : int.MaxValue).CompareTo(dictRank.TryGetValue(dgvr1, out int i1) ? i1 : int.MaxValue));
 			}
 
 		// Compare Cells in a column.

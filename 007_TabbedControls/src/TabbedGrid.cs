@@ -434,11 +434,12 @@ namespace TabbedControls
             FieldMap fm = new FieldMap(Grid);
             DataList dt = fm.ConvertRowToDataList(Grid, iRow);
             FieldList fieldlist = fm.ConvertToFieldList();
+            // Commit any in-progress cell edit before the dialog changes the same row. Committing
+            // the new-row line makes it an active row, which is then updated in place.
+            Grid.EndEdit();
             // An index equal to ActiveRowCount means the edit appends a new row with Rows.Add. Any
             // smaller index updates that row in place.
             bool bAddingNewRow = (iRow == Grid.ActiveRowCount());
-            // Commit any in-progress cell edit before the dialog changes the same row.
-            Grid.EndEdit();
             using (var dr = new FormEditRow(fieldlist, dt, true))
             {
                 dr.AutoVerify = true;

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -63,6 +64,47 @@ namespace DataWallet2.Tests
                 TabbedData back = tbg.ExtractData();
                 Assert.Equal("x|y y|z x|z", string.Join(" ", back.Data.Select(r => string.Join("|", r))));
                 Assert.True(tbg.IsDirty);
+            }
+        }
+
+        static string ColumnText(TabbedGrid tbg, int iCol) =>
+            string.Join(" ", Enumerable.Range(0, tbg.Grid.ActiveRowCount()).Select(i => tbg.Grid.GetSafeStringValue(iCol, i)));
+
+        [Fact]
+        public void SortOrdersByFieldTypeAndKeepsTheHeaderDirection()
+        {
+            using (var frm = new Form())
+            {
+                var tbg = new TabbedGrid { Dock = DockStyle.Fill };
+                frm.Controls.Add(tbg);
+                frm.Show();
+                tbg.LoadData(TabbedData.OpenDelimited("N,Site\r\n100,http://www.zeta.co.uk\r\n9,http://aaa.example.com\r\n10,http://cloud.delta.net\r\n", false, ','));
+
+                tbg.Grid.Sort(tbg.Grid.Columns[0], ListSortDirection.Ascending);
+                Assert.Equal("9 10 100", ColumnText(tbg, 0));
+                tbg.Grid.Sort(tbg.Grid.Columns[1], ListSortDirection.Descending);
+                Assert.Equal("100 9 10", ColumnText(tbg, 0));
+                Assert.Equal((tbg.Grid.Columns[1], SortOrder.Descending), (tbg.Grid.SortedColumn, tbg.Grid.SortOrder));
+                Assert.Equal(SortOrder.Descending, tbg.Grid.Columns[1].HeaderCell.SortGlyphDirection);
+                Assert.True(tbg.Grid.Rows[tbg.Grid.Rows.Count - 1].IsNewRow);
+            }
+        }
+
+        [Fact]
+        public void GridFindPassesBlankCellsOfAnAddedColumn()
+        {
+            using (var frm = new Form())
+            {
+                var tbg = new TabbedGrid { Dock = DockStyle.Fill };
+                frm.Controls.Add(tbg);
+                frm.Show();
+                tbg.LoadData(Sample());
+                tbg.Grid.AddColumnsUnsized(() => tbg.Grid.Columns.Add("C", "C"));
+                var frp = new FindReplaceParameters { FindText = "y", Action = FindReplaceParameters.EAction.Find, TheGrid = tbg };
+
+                Assert.True(TabbedGrid.HandleFindReplace(frp, out var fr));
+                Assert.True(TabbedGrid.HandleFindReplace(frp, out fr));
+                Assert.Equal((0, 1), (fr.LastFindColumn, fr.LastFindRow));
             }
         }
 
