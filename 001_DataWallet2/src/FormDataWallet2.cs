@@ -91,6 +91,8 @@ namespace DataWallet2
 
             menuFileOpenRecent.Text = CurrentConfiguration.FavoriteFileSet ?
                 "Open Favorite" : "Open Recent";
+            // The history list opens only while enabled; saves and opens add to the history.
+            menuFileOpenRecentFile.Enabled = CurrentConfiguration.ListFileHistory.Count > 0;
 
             menuFileSave.Enabled = menuFileSaveAs.Enabled = (tndSel != null);
             tsbutnSave.Enabled = menuFileSave.Enabled;
@@ -1794,7 +1796,14 @@ namespace DataWallet2
                         $"Remove dataset '{sName}' from this wallet? (Action cannot be undone.)", "Remove Dataset"))
                         return false;
 
+                    TreeNode tndParent = tnd.Parent;
                     RemoveDatasetNode(tnd);
+                    // Mono selects no other node when the removed one was the last, and raises no
+                    // selection event; its wallet is selected, as .NET's tree does.
+                    if (TheTreeView.SelectedNode == null)
+                        TheTreeView.SelectedNode = tndParent;
+                    ReselectTreeView();
+                    HandleActivation();
                     break;
                 default:
                     return false;
@@ -2109,7 +2118,11 @@ namespace DataWallet2
             if (anc == null)
                 return;
 
-            if (!GetPassword(FormPassword.EMode.ChangePassword, anc.TheDocument.Password,
+            // A wallet without a password yet has no old one to change, so a first one is entered,
+            // as PerformFileSave does.
+            var emd = String.IsNullOrEmpty(anc.TheDocument.Password) ?
+                FormPassword.EMode.EnterPassword : FormPassword.EMode.ChangePassword;
+            if (!GetPassword(emd, anc.TheDocument.Password,
                 anc.FileNamePath, out string sNewPassword))
                 return;
 
@@ -2337,13 +2350,14 @@ namespace DataWallet2
             ctxmnuCopyDataset.Enabled = et == ENodeType.Dataset;
             ctxmnuPasteDataset.Enabled = DatasetStack.Count > 0;
             ctxmnuCutDataset.Enabled = et == ENodeType.Dataset;
-            ctxmnuRecoverPrevious.Enabled = CurrentGridNodeHasRecoveries(out _);
-            ctxmnuRecoverPrevious.Text = "Recover Previous Version";
 
-            // Selecting the clicked node raises AfterSelect, which reloads the grid. The read-only
-            // check below reads CurrentGridDataset, so it must come after this line.
+            // Selecting the clicked node raises AfterSelect, which reloads the grid. The recovery
+            // and read-only checks below read the selected node, so they must come after this line.
             if (bHaveNode)
                 TheTreeView.SelectedNode = tndTest;
+
+            ctxmnuRecoverPrevious.Enabled = CurrentGridNodeHasRecoveries(out _);
+            ctxmnuRecoverPrevious.Text = "Recover Previous Version";
 
             ctxmnuReadOnly.Visible = et == ENodeType.Dataset;
             ctxmnuSetAllReadOnly.Visible = et == ENodeType.Anchor;
@@ -2848,6 +2862,8 @@ namespace DataWallet2
         }
         private void HandleExportText()
         {
+            // Grid edits are saved first so the export includes them.
+            this.SaveUpdatedDatasetGridIf();
             NamedDataset? nd = DatasetFromTreeNode(TheTreeView.SelectedNode);
             if (nd == null)
                 return;
