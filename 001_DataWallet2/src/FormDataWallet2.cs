@@ -2982,10 +2982,10 @@ namespace DataWallet2
             }
         }
         /// <summary>
-        /// Handles a request from another instance: the first argument that does not start with '/'
-        /// or '-' is opened as a wallet. cTimerEntries guards against reentry. HandleFileOpen shows
-        /// modal dialogs, which keep processing messages and can let this timer fire again, and the
-        /// nested call then does nothing.
+        /// Handles a request from another instance: the first argument that names an existing file
+        /// or does not start with '/' or '-' is opened as a wallet. cTimerEntries guards against
+        /// reentry. HandleFileOpen shows modal dialogs, which keep processing messages and can let
+        /// this timer fire again, and the nested call then does nothing.
         /// </summary>
         private void HandleTimer()
         {
@@ -3001,7 +3001,8 @@ namespace DataWallet2
                             if (!String.IsNullOrEmpty(arg))
                             {
                                 char chFirst = arg[0];
-                                if (chFirst != '/' && chFirst != '-')
+                                // An absolute Unix path starts with '/' too.
+                                if ((chFirst != '/' && chFirst != '-') || File.Exists(arg))
                                 {
                                     sfn = arg;
                                     break;

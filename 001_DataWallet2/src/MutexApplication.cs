@@ -92,9 +92,33 @@ namespace DataWallet2
                 // object's lifetime. The out flag is false when another process already created
                 // it.
                 _mutexApplication = new Mutex ( true, MutexName, out _firstApplicationInstance );
+
+                // Mono's named mutexes are per process, so there every copy is told it is first;
+                // a copy whose pipe already has a server answering counts as a later one.
+                if ( _firstApplicationInstance && Type.GetType ( "Mono.Runtime" ) != null )
+                    _firstApplicationInstance = !PipeServerAnswers ( );
                 }
 
             return _firstApplicationInstance;
+            }
+
+        /// <summary>
+        /// Connects to the pipe and leaves at once; the server swallows a connection without a
+        /// payload and resumes listening, which it is given time for before a payload is sent.
+        /// </summary>
+        private bool PipeServerAnswers( )
+            {
+            try
+                {
+                using ( NamedPipeClientStream npcs = new NamedPipeClientStream ( ".", PipeName, PipeDirection.Out ) )
+                    npcs.Connect ( 250 );
+                Thread.Sleep ( 500 );
+                return true;
+                }
+            catch ( Exception )
+                {
+                return false;
+                }
             }
 
         public bool InitializeFirstInstance( out string sInitializationError )

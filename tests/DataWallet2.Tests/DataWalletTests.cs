@@ -155,7 +155,16 @@ namespace DataWallet2.Tests
                 Assert.True(mxp.InitializeFirstInstance(out string msg), msg);
                 Assert.False(mxp.PayloadAvailable(out _));
 
-                var sent = new MXPBasicPayload { CommandLineArguments = { "/quiet", "/home/me/My Wallet.dw2xz", "secret" } };
+                // A later copy whose mutex cannot tell (Mono's are per process) finds the pipe answering.
+                using (var later = new MXPBasic())
+                {
+                    t.GetField("MutexName", Private).SetValue(later, "MNP_Mutex-Later" + id);
+                    t.GetField("PipeName", Private).SetValue(later, "MNP_Pipe-Test" + id);
+                    Assert.False(later.InitializeFirstInstance(out msg));
+                    Assert.Null(msg); // told it is a later copy, not failing to start a server
+                }
+
+                var sent = new MXPBasicPayload { CommandLineArguments = { "/quiet", FilePath("My Wallet.dw2xz"), "secret" } };
                 Assert.True(mxp.SendPayload(sent, out msg), msg);
 
                 MXPBasicPayload got = null;
