@@ -163,7 +163,8 @@ namespace DataWallet2
         }
         private void HandleToggleMenu(bool bShow)
         {
-            menuMain.Visible = bShow;
+            // Kept here, as menuMain.Visible also reads false while the form is hidden to the tray.
+            CurrentConfiguration.MainMenuVisible = menuMain.Visible = bShow;
             HandleActivation();
         }
         /// <summary>
@@ -271,14 +272,13 @@ namespace DataWallet2
             return bContinue;
         }
         /// <summary>
-        /// Copies window layout, menu visibility, password options and prior searches into the
-        /// configuration, then saves it. The tray icon is disposed last.
+        /// Copies window layout, password options and prior searches into the configuration (menu
+        /// visibility is kept there by HandleToggleMenu), then saves it. The tray icon is disposed
+        /// last.
         /// </summary>
         private void FinishApplication()
         {
             CaptureFormSizeLocation();
-
-            CurrentConfiguration.MainMenuVisible = menuMain.Visible;
 
             StorePasswordParametersIntoConfiguration();
 
@@ -612,6 +612,10 @@ namespace DataWallet2
 
         private const int WM_SYSCOMMAND = 0x0112;
         private const int SC_CLOSE = 0xF060;
+        private const int WM_CLOSE = 0x0010;
+        // Mono answers a close request with SC_CLOSE and then a WM_CLOSE of its own; after a
+        // trapped SC_CLOSE that WM_CLOSE is dropped too.
+        private bool bDropNextClose = false;
 
         // This code is easier than fooling with the WM_NOTIFY code
         // Otherwise we would have to include Windows32 functionality
@@ -628,8 +632,11 @@ namespace DataWallet2
                     this.Hide();
                     TrayIcon.Visible = true;
                     bDoBase = false;
+                    bDropNextClose = Type.GetType("Mono.Runtime") != null;
                 }
             }
+            else if (m.Msg == WM_CLOSE && bDropNextClose)
+                bDoBase = bDropNextClose = false;
 
             if (bDoBase)
                 base.WndProc(ref m);

@@ -59,6 +59,10 @@ namespace TabbedControls
       // replaced only by HandleSave.
       Patterns = pfList.Clone();
       InitializeComponent();
+      // The Save and Close handlers set DialogResult and close the form themselves. A button's
+      // own DialogResult (CancelButton gives Close one too) closes a modal form under Mono before
+      // its Click handler runs, so FormClosing would ask before bNormalClose is set.
+      butnSave.DialogResult = butnClose.DialogResult = DialogResult.None;
       }
 
     private void FormRegExField_Load(object sender, EventArgs e)

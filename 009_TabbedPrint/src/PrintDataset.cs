@@ -211,7 +211,14 @@ namespace TabbedPrint
 
         private RectangleF PrintHeaderFooter(PrintPageEventArgs ev, DatasetTuple sset)
         {
-            RectangleF rect = ev.MarginBounds;   // rectangle bounding the margin of the page
+            // Rectangle bounding the margin of the page, as MarginBounds gives it on .NET. Mono's
+            // MarginBounds takes left+right from the paper's width and top+bottom from its height
+            // before a landscape swap, so it is built from the page settings.
+            PageSettings ps = ev.PageSettings;
+            SizeF szPaper = ps.Landscape ? new SizeF(ps.PaperSize.Height, ps.PaperSize.Width) :
+                new SizeF(ps.PaperSize.Width, ps.PaperSize.Height);
+            RectangleF rect = RectangleF.FromLTRB(ps.Margins.Left, ps.Margins.Top,
+                szPaper.Width - ps.Margins.Right, szPaper.Height - ps.Margins.Bottom);
 
             Graphics g = ev.Graphics;
 

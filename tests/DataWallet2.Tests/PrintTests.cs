@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.Drawing.Printing;
+using System.Reflection;
 using System.Linq;
 using System.Windows.Forms;
 using TabbedControls;
@@ -30,6 +32,32 @@ namespace DataWallet2.Tests
                 psd.PrintController = ctl;
                 psd.Print();
                 return ctl.GetPreviewPageInfo().Length;
+            }
+        }
+
+        [Fact]
+        public void LandscapePageKeepsUnequalMargins()
+        {
+            using (var frm = new Form())
+            using (var bmp = new Bitmap(10, 10))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                var tbg = new TabbedGrid();
+                frm.Controls.Add(tbg);
+                TabbedData tbd = TabbedData.OpenDelimited("Site\r\na.example.com\r\n", false, ',');
+                tbg.LoadData(tbd);
+                var tpl = new PrintDataset.DatasetTuple("Set", tbd);
+                var psd = new PrintDataset(new PrintDataset.DatasetTupleList("Wallet") { tpl }, tpl, new PrintDataset.PrintParams(tbg));
+
+                // A4 landscape, left 40 mm, top 10 mm, the others 25 mm, in hundredths of an inch;
+                // the margin bounds are those Mono gives for it (right edge past the page).
+                var ps = new PageSettings { Landscape = true, PaperSize = new PaperSize("A4", 827, 1169), Margins = new Margins(157, 98, 39, 98) };
+                var ev = new PrintPageEventArgs(g, new Rectangle(157, 39, 1032, 572), new Rectangle(0, 0, 1169, 827), ps);
+                var r = (RectangleF)typeof(PrintDataset).GetMethod("PrintHeaderFooter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(psd, new object[] { ev, tpl });
+
+                float fHeaderHeight = r.Top - 39;
+                Assert.Equal(1169 - 98, r.Right, 1);
+                Assert.Equal(827 - 98, r.Bottom + fHeaderHeight, 1);
             }
         }
 
