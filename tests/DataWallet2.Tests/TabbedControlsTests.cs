@@ -67,6 +67,15 @@ namespace DataWallet2.Tests
             }
         }
 
+        static TabbedGrid ShowGrid(Form frm, TabbedData tbd)
+        {
+            var tbg = new TabbedGrid { Dock = DockStyle.Fill };
+            frm.Controls.Add(tbg);
+            frm.Show();
+            tbg.LoadData(tbd);
+            return tbg;
+        }
+
         static string ColumnText(TabbedGrid tbg, int iCol) =>
             string.Join(" ", Enumerable.Range(0, tbg.Grid.ActiveRowCount()).Select(i => tbg.Grid.GetSafeStringValue(iCol, i)));
 
@@ -75,10 +84,7 @@ namespace DataWallet2.Tests
         {
             using (var frm = new Form())
             {
-                var tbg = new TabbedGrid { Dock = DockStyle.Fill };
-                frm.Controls.Add(tbg);
-                frm.Show();
-                tbg.LoadData(TabbedData.OpenDelimited("N,Site\r\n100,http://www.zeta.co.uk\r\n9,http://aaa.example.com\r\n10,http://cloud.delta.net\r\n", false, ','));
+                var tbg = ShowGrid(frm, TabbedData.OpenDelimited("N,Site\r\n100,http://www.zeta.co.uk\r\n9,http://aaa.example.com\r\n10,http://cloud.delta.net\r\n", false, ','));
 
                 tbg.Grid.Sort(tbg.Grid.Columns[0], ListSortDirection.Ascending);
                 Assert.Equal("9 10 100", ColumnText(tbg, 0));
@@ -95,10 +101,7 @@ namespace DataWallet2.Tests
         {
             using (var frm = new Form())
             {
-                var tbg = new TabbedGrid { Dock = DockStyle.Fill };
-                frm.Controls.Add(tbg);
-                frm.Show();
-                tbg.LoadData(Sample());
+                var tbg = ShowGrid(frm, Sample());
                 tbg.Grid.AddColumnsUnsized(() => tbg.Grid.Columns.Add("C", "C"));
                 var frp = new FindReplaceParameters { FindText = "y", Action = FindReplaceParameters.EAction.Find, TheGrid = tbg };
 
