@@ -1613,9 +1613,11 @@ namespace TabbedControls
 			if (Type.GetType("Mono.Runtime") != null)
 				{
 				base.Sort((System.Collections.IComparer)RowComparer(dataGridViewColumn.Index, direction));
-				typeof(DataGridView).GetField("sortedColumn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(this, dataGridViewColumn);
+
+				var bfPrivate = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
 				SortOrder eOrder = (direction == ListSortDirection.Ascending) ? SortOrder.Ascending : SortOrder.Descending;
-				typeof(DataGridView).GetField("sortOrder", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(this, eOrder);
+				typeof(DataGridView).GetField("sortedColumn", bfPrivate).SetValue(this, dataGridViewColumn);
+				typeof(DataGridView).GetField("sortOrder", bfPrivate).SetValue(this, eOrder);
 				dataGridViewColumn.HeaderCell.SortGlyphDirection = eOrder;
 				}
 			else
