@@ -91,8 +91,8 @@ namespace DataWallet2
 
             menuFileOpenRecent.Text = CurrentConfiguration.FavoriteFileSet ?
                 "Open Favorite" : "Open Recent";
-            // The history list opens only while enabled; saves and opens add to the history.
-            menuFileOpenRecentFile.Enabled = CurrentConfiguration.ListFileHistory.Count > 0;
+            // Saves and opens add to the history, so its list is rebuilt here.
+            HandleFileHistoryMenu();
 
             menuFileSave.Enabled = menuFileSaveAs.Enabled = (tndSel != null);
             tsbutnSave.Enabled = menuFileSave.Enabled;

@@ -144,6 +144,30 @@ namespace DataWallet2.Tests
         }
 
         [Fact]
+        public void OpenRecentListsFilesSavedInThisSession()
+        {
+            PropertyInfo current = typeof(FormDataWallet2).Assembly.GetType("DataWallet2.DataWallet2Main").GetProperty("CurrentConfiguration");
+            object oldCfg = current.GetValue(null);
+            try
+            {
+                string a = FilePath("A.dw2xz"), b = FilePath("B.dw2xz");
+                File.WriteAllText(a, "x");
+                File.WriteAllText(b, "x");
+                var cfg = new Configurator();
+                current.SetValue(null, cfg);
+                using var form = new FormDataWallet2();
+                cfg.RegisterFileAccess(a, "pwA"); // as a save records it
+                cfg.RegisterFileAccess(b, "pwB");
+                typeof(FormDataWallet2).GetMethod("HandleActivation", Private).Invoke(form, null);
+
+                var recent = (System.Windows.Forms.ToolStripMenuItem)typeof(FormDataWallet2).GetField("menuFileOpenRecentFile", Private).GetValue(form);
+                Assert.True(recent.Enabled);
+                Assert.Equal(new[] { b, a }, recent.DropDownItems.Cast<System.Windows.Forms.ToolStripItem>().Select(i => i.Tag));
+            }
+            finally { current.SetValue(null, oldCfg); }
+        }
+
+        [Fact]
         public void SecondInstancePayloadReachesTheFirst()
         {
             using (var mxp = new MXPBasic())
