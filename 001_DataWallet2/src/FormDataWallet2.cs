@@ -76,7 +76,8 @@ namespace DataWallet2
         /// <summary>
         /// Sets the enabled and visible state of every menu item and button from the current
         /// selection and configuration, then refreshes the status bar. It is called after almost
-        /// every action, so it must stay cheap and have no side effects beyond the UI state.
+        /// every action, so it must stay cheap and have no side effects beyond the UI state and the
+        /// file history, whose missing files the rebuilt Open Recent list drops.
         /// </summary>
         private void HandleActivation()
         {
