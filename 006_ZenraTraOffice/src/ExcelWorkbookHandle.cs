@@ -68,9 +68,6 @@ namespace ZenraTra.Office
             {
                 try
                 {
-                    // Close runs on every loop pass and comes before the sheet's Dispose inside
-                    // the same try, so if Close throws, that sheet is not disposed.
-                    wbk.Close();
                     ((IDisposable)wks).Dispose();
                 }
                 catch
@@ -82,6 +79,8 @@ namespace ZenraTra.Office
 
             try
             {
+                // The workbook is closed once, after its sheets are released.
+                wbk.Close();
                 Marshal.ReleaseComObject(wbk);
                 wbk = null;
             }

@@ -15,8 +15,8 @@ namespace ZenraTra.Office
     public class ExcelWorksheetHandle : IDisposable
     {
         /// <summary>
-        /// Returns null when the name is empty or only whitespace after trimming, and a null is
-        /// then passed straight to the worksheet's Name.
+        /// Returns null when the name is empty or only whitespace after trimming, and cuts it to the
+        /// 31 characters a worksheet name may hold.
         /// </summary>
         string MakeSafeWorksheetName(string sNameIn)
         {
@@ -37,6 +37,7 @@ namespace ZenraTra.Office
 
             // Trim whitespace from ends.
             var sName = sb.ToString().Trim();
+            if (sName.Length > 31) sName = sName.Substring(0, 31).TrimEnd();
 
             // Null if string is completely empty.
             return string.IsNullOrEmpty(sName) ? null : sName;
@@ -71,7 +72,9 @@ namespace ZenraTra.Office
             // places it by its own default.
             wks = (Worksheet)wbk.Handle.Worksheets.Add(objMissing, objMissing, objMissing, objMissing);
 
-            if (wks != null) wks.Name = MakeSafeWorksheetName(sName);
+            // Without a usable name the sheet keeps the one the application gave it.
+            var sSafeName = MakeSafeWorksheetName(sName);
+            if (wks != null && sSafeName != null) wks.Name = sSafeName;
 
             // Registers with the workbook so that disposing the workbook also disposes this sheet.
             wbk.Notify(this, true);
@@ -105,7 +108,7 @@ namespace ZenraTra.Office
 
             // With an empty list the end column is -1, and CellName(row, -1) produces a character
             // before 'A', so style a row only when it has fields.
-            if (ropt != null)
+            if (ropt != null && iNumCols > 0)
             {
                 var sRng1 = CellName(iRow, 0);
                 var sRng2 = CellName(iRow, lstFlds.Count - 1);

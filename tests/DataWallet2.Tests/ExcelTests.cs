@@ -30,12 +30,19 @@ namespace DataWallet2.Tests
                     ws.AddRow(new List<string> { "b.org", "you" }, null);
                     ws.SetColumnWidths(new List<int> { 160, 80 });
                     wb.CreateWorksheet("Empty");
+                    wb.CreateWorksheet(" ").AddRow(new List<string>(), new ExcelWorksheetHandle.RowOptions());
+                    wb.CreateWorksheet(new string('L', 40));
                     wb.Save(sBase);
+
+                    ExcelWorkbookHandle wbOther = ExcelApplication.CreateWorkbook();
+                    wbOther.Dispose();
+                    Assert.ThrowsAny<Exception>(() => wbOther.Save(sBase + "2")); // closed
                 }
                 using (var imp = new ExcelImporter())
                 {
                     Call(imp, typeof(ExcelImporter), "OpenNewWorkBook", sBase + ".xlsx");
                     Assert.Contains("Logins", imp.SheetNames);
+                    Assert.Contains(new string('L', 31), imp.SheetNames);
                     Assert.True(imp.LoadWorksheet(imp.SheetNames.IndexOf("Logins")));
                     Assert.Equal(new[] { "Site", "User" }, imp.Dataset.Fields.Select(f => f.Name));
                     Assert.Equal(new[] { "a.com|me", "b.org|you" }, imp.Dataset.Data.Select(r => string.Join("|", r)));
@@ -43,7 +50,7 @@ namespace DataWallet2.Tests
                     Assert.True(imp.Dataset.IsVoid());
                 }
             }
-            finally { File.Delete(sBase + ".xlsx"); }
+            finally { File.Delete(sBase + ".xlsx"); File.Delete(sBase + "2.xlsx"); }
         }
 
         [Theory]
