@@ -156,9 +156,9 @@ namespace TabbedPrint
             float fHeight = rPageBounds.Height;
             float fWidth = rPageBounds.Width;
 
-            // Row slots on the page less one for the column titles; e.g. a 900-unit body with
+            // Whole row slots on the page less one for the column titles; e.g. a 900-unit body with
             // 15-unit rows gives 60 - 1 = 59 data rows.
-            int cRowsPage = Convert.ToInt32(fHeight / fyRow) - 1;  // total number of rows that fit on the page
+            int cRowsPage = (int)(fHeight / fyRow) - 1;  // total number of rows that fit on the page
 
             float fyTop = rPageBounds.Top;
 
@@ -238,7 +238,7 @@ namespace TabbedPrint
             SizeF szfPage = g.MeasureString(strPage, pparms.HeaderFooterFont);
             SizeF szfSetName = g.MeasureString(strSetName, pparms.HeaderFooterFont);
 
-            StringFormat fmt = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat fmt = new StringFormat(StringFormatFlags.NoWrap);
 
             float fx = rect.Width / 2;
             fx += rect.Left;
@@ -293,7 +293,7 @@ namespace TabbedPrint
         private void PrintColumnHeader(DatasetTuple sset, Graphics g, RectangleF rectf)
         {
             // Column titles use the row font underlined.
-            Font fnt = new Font(pparms.PrintFont, FontStyle.Underline);
+            using Font fnt = new Font(pparms.PrintFont, FontStyle.Underline);
 
             List<string> lst = new List<string>();
 
@@ -309,7 +309,7 @@ namespace TabbedPrint
         private void PrintStringRow(DatasetTuple sset, List<string> alStrings, Graphics g, RectangleF rectf, Font fnt)
         {
 
-            StringFormat fmt = new StringFormat(StringFormatFlags.NoWrap);
+            using StringFormat fmt = new StringFormat(StringFormatFlags.NoWrap);
 
             float fx = rectf.Left;
 
@@ -320,8 +320,9 @@ namespace TabbedPrint
                 if (str == null) str = "";
 
                 // Column widths come from the grid at the time PrintParams was made, indexed by
-                // position, so each row needs no more strings than there are saved widths.
-                int cScreenWidth = pparms.lstColSizes[i];
+                // position; a dataset with more fields than the grid has columns gives the others a
+                // grid column's default width.
+                int cScreenWidth = i < pparms.lstColSizes.Count ? pparms.lstColSizes[i] : 100;
                 SizeF szfScreen = new SizeF(cScreenWidth, 0);
                 SizeF szf = ScreenSizeToPrintSize(szfScreen);
 
