@@ -162,8 +162,10 @@ namespace ZenraTra.General
                         String sLine = proc.StandardOutput.ReadLine();
                         if (sLine == null)
                             break;
+                        // A throwing Outputter loses only its own line, so the pipe is
+                        // still drained and the program can run to its end.
                         if (Outputter != null)
-                            Outputter(sLine, false);
+                            try { Outputter(sLine, false); } catch { }
                     }
                 } catch
                 {
@@ -180,7 +182,7 @@ namespace ZenraTra.General
                         if (sLine == null)
                             break;
                         if (Outputter != null)
-                            Outputter(sLine, true);
+                            try { Outputter(sLine, true); } catch { }
                     }
                 } catch
                 {
@@ -244,11 +246,9 @@ namespace ZenraTra.General
                             if (CancellationPending)
                             {
                                 State = EState.Canceled;
-                                // Close releases this Process object without terminating the
-                                // program, which keeps running after a cancel. Later reads of
-                                // proc, including ExitCode, then throw, and the catch turns that
-                                // into the error message.
-                                proc.Close();
+                                // Kill ends the program; the wait below then collects its exit
+                                // code.
+                                proc.Kill();
                                 break;
                             }
                         }

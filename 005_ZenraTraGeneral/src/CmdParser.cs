@@ -260,6 +260,7 @@ namespace ZenraTra.General
             sError = null;
             cOpt = 0;
             cArg = 0;
+            Items.Clear();
             
             int pos = 0;
             foreach (string sArg in args)

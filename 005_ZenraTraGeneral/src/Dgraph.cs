@@ -1120,15 +1120,17 @@ namespace ZenraTra.General
 
             /// <summary>
             /// Lazily walks the graph's entity list in link order; adding or removing entities
-            /// during the walk changes what it visits next.
+            /// during the walk changes what it visits next. The next link is read before each
+            /// yield, so the caller may dispose the entity it was handed.
             /// </summary>
             public IEnumerator<T> GetEnumerator()
             {
                 Anchor ancNext = _dg.BaseAnchor.Next;
 
-                for (; !ancNext.Base; ancNext = ancNext.Next)
+                for (Anchor ancAfter; !ancNext.Base; ancNext = ancAfter)
                 {
                     T t = ancNext as T;
+                    ancAfter = ancNext.Next;
 
                     if (t != null)
                         yield return t;

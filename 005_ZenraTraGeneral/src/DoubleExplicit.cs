@@ -177,8 +177,9 @@ namespace ZenraTra.General
 
             double rTest = Math.Abs(this.Fraction - rIncrement);
             double rHalfPart = rPart * 0.5;
+            // The step takes the fraction's sign, so -0.2 goes to -0.25.
             if( (bForce)?(rTest > 0.0):(rTest >= rHalfPart))
-                rIncrement += rPart;
+                rIncrement += Math.Sign(this.Fraction) * rPart;
 
             // A fraction rounded up to 1 carries into the integer part; the exponent is not
             // renormalised here, so Integer can reach 10.
@@ -214,7 +215,8 @@ namespace ZenraTra.General
             double preInt = Integer;
             Integer = 1;
             Round(cUnityParts, bForce);
-            Integer = preInt;
+            // Keeps the carry Round added to the stand-in 1.
+            Integer += preInt - 1;
             // Traces only when rounding changed the value.
             if (preVal != Value)
                 Trace.WriteLine(String.Format("TimeHelper.Round10: in {0}, out {1}", preVal, Value));

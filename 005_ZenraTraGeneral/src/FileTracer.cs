@@ -10,6 +10,9 @@ namespace ZenraTra.General
     /// </summary>
     public static class FileTracer
     {
+        // The writer of the last Activate, closed when Activate runs again.
+        static TextWriter txwLast = null;
+
         public static void Activate(string sNameBase = null)
         {
             // The file always lands in the user's temp folder; sNameBase is combined onto it, so a
@@ -23,15 +26,17 @@ namespace ZenraTra.General
 
             try
             {
+                if (txwLast != null)
+                    txwLast.Close();
                 // Deleting first means each Activate starts a new trace file.
                 if (File.Exists(sTxTFn))
                 {
                     File.Delete(sTxTFn);
                 }
 
-                // The writer is never closed; flushing after every write keeps the file current
-                // even if the process ends suddenly.
-                TextWriter txw = new StreamWriter(sTxTFn);
+                // The writer stays open until the next Activate; flushing after every write keeps
+                // the file current even if the process ends suddenly.
+                TextWriter txw = txwLast = new StreamWriter(sTxTFn);
 
                 TraceHelper.LineWrite = (s) =>
                 {

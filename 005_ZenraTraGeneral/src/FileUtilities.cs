@@ -188,9 +188,9 @@ namespace ZenraTra.General
             char dsep = Path.DirectorySeparatorChar;
 
             // The separator check keeps "C:\dir2" from matching base "C:\dir". A path equal to the
-            // base counts as a subfolder. A base ending in a separator, such as "C:\dir\", needs
-            // the character after it to be one too, so "C:\dir\x" fails against it.
-            bool bSubFolder = (sPath.Length == sBaseFolder.Length || (sPath[sBaseFolder.Length] == dsep));
+            // base counts as a subfolder. A base ending in a separator, such as "C:\dir\", already
+            // ends at a boundary, so "C:\dir\x" is under it.
+            bool bSubFolder = (sPath.Length == sBaseFolder.Length || sBaseFolder[sBaseFolder.Length - 1] == dsep || (sPath[sBaseFolder.Length] == dsep));
 
             return bSubFolder;
         }
@@ -208,7 +208,8 @@ namespace ZenraTra.General
             string outPath = sOutputBase;
 
             // ------------ Loop while there is a difference between them
-            while (!IsSamePath(s, sSourceBase))
+            // Trailing separators are ignored, so base "C:\in\" stops the walk at "C:\in".
+            while (!IsSamePath(s.TrimEnd(Path.DirectorySeparatorChar), sSourceBase.TrimEnd(Path.DirectorySeparatorChar)))
             {
                 // ----------------------- Stack the file or subdirectory
                 stkSubDirAndFile.Push(Path.GetFileName(s));

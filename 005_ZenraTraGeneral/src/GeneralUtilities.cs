@@ -510,9 +510,10 @@ namespace ZenraTra.General {
 			StringBuilder sb = new StringBuilder();		// For efficiency, although StrCat doesn't make much difference..
 			foreach (char ch in s.ToCharArray()) {
 				switch (ch) {
-					// Only backslashes are escaped. Braces in the text are passed through
-					// unchanged.
+					// Backslashes and braces are escaped, so the text opens and closes no group.
 					case '\\': sb.Append(@"\\"); break;
+					case '{': sb.Append(@"\{"); break;
+					case '}': sb.Append(@"\}"); break;
 					default: sb.Append(ch); break;
 				}
 			}
@@ -598,9 +599,9 @@ namespace ZenraTra.General {
 			string[] asLong = sLong.Split(new char[] {' '});
 
 			// The suffix is the second word of the long time string. When the culture's long time
-			// has no space-separated suffix, an empty string is returned.
+			// has no space-separated suffix, the time ends at the milliseconds.
 			if (asLong.Length < 2)
-				return "";
+				return string.Format("{0} {1}.{2:000}", dt.ToShortDateString(), asLong[0], dt.Millisecond);
 			return string.Format("{0} {1}.{2:000} {3}",
 				dt.ToShortDateString(), asLong[0], dt.Millisecond, asLong[1]);
 		}

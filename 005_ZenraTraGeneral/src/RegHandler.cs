@@ -315,8 +315,8 @@ namespace ZenraTra.General
                 {
                     RSUtil.RegKeyDeleteSubTree(Registry.ClassesRoot, sDocExt);
                     RSUtil.RegKeyDeleteSubTree(Registry.ClassesRoot, sDocName);
-                    RegistryKey rkOWExp = RSUtil.RegKeyOpenSafely(Registry.CurrentUser, ExplorerFileExtKey, true);
-                    rkOWExp.DeleteSubKeyTree(sDocExt);
+                    using (RegistryKey rkOWExp = RSUtil.RegKeyOpenSafely(Registry.CurrentUser, ExplorerFileExtKey, true))
+                        rkOWExp.DeleteSubKeyTree(sDocExt);
 
                     bSuccess = true;
                 }

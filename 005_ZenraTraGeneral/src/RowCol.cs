@@ -110,7 +110,7 @@ namespace ZenraTra.General
 
         public override int GetHashCode()
         {
-            return (base.GetHashCode());
+            return (Row ^ (Col << 16));
         }
         public override string ToString()
         {
