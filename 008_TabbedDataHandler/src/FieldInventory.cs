@@ -22,8 +22,8 @@ namespace TabbedDataHandler {
         public FieldInventory(FieldList fldlst, bool bKeyIsPrettyName = false) {
 
             // Append runs before GetFieldIndexRanges, so the ranges are recomputed from the
-            // indices Append just assigned; with an empty list the next index ends as int.MinValue
-            // and the first as int.MaxValue.
+            // indices Append just assigned; with an empty list the next index stays 0 and the
+            // first ends as int.MaxValue.
             Append(fldlst);
             GetFieldIndexRanges();
         }
@@ -161,7 +161,7 @@ namespace TabbedDataHandler {
         protected void GetFieldIndexRanges() {
             //
             //
-            iFieldIndexNext = int.MinValue;
+            iFieldIndexNext = 0;
             iFieldIndexFirst = int.MaxValue;
             //
             foreach (TabbedField f in Values) {

@@ -16,9 +16,9 @@ namespace TabbedDataHandler
             FieldList fields = new FieldList();
             for( int iCol = 0; iCol < cFields; iCol++ )
             {
-                // Names and indexes come out as 0, 2, 4 and so on, e.g. three fields get "Field
-                // 0", "Field 2" and "Field 4".
-                TabbedField fld = DefaultField(iCol+iCol);
+                // Names and indexes come out as 0, 1, 2 and so on, e.g. three fields get "Field
+                // 0", "Field 1" and "Field 2".
+                TabbedField fld = DefaultField(iCol);
                 fields.Add(fld);
             }
             return fields;

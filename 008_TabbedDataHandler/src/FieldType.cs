@@ -65,7 +65,7 @@ return (int)edt >= 10;
 } // IsDynamicDataType EDataType
 /******************************************* FieldTypeInventory indexer (by DataType) ***/
 public FieldTypePair this [TabbedField.EDataType edt]
-{get  {return Values.First (x => x.DataType == edt);}}
+{get  {return Values.FirstOrDefault (x => x.DataType == edt);}}
 
 /****************************************** FieldTypeInventory indexer (by int value) ***/
 public FieldTypePair this [int idt]

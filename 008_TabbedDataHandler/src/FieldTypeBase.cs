@@ -819,10 +819,10 @@ namespace TabbedDataHandler {
                 //
                 // www.urlname.com
                 //
-                if (false == Uri.TryCreate(s, UriKind.Absolute, out uri)) {
+                if (false == Uri.TryCreate(s, UriKind.Absolute, out uri)
+                    || ((uri.Scheme != Uri.UriSchemeHttp) && (uri.Scheme != Uri.UriSchemeHttps))) {
                     //
-                    if ((uri.Scheme != Uri.UriSchemeHttp) && (uri.Scheme != Uri.UriSchemeHttps))
-                        uri = null;
+                    uri = null;
                 }
             }
             catch {

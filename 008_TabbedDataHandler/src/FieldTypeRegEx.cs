@@ -48,7 +48,7 @@ namespace TabbedDataHandler {
             try {
                 // An expression that fails to compile is dropped without notice, so a type can end
                 // up with fewer patterns, or none, and then reject every value.
-                reResult = new Regex(sText);
+                reResult = new Regex(sText, IgnoreCase ? RegexOptions.IgnoreCase : RegexOptions.None);
             }
             catch (Exception) {
                 reResult = null;
@@ -268,6 +268,7 @@ namespace TabbedDataHandler {
             bool bResult = false;
             sMsg = null;
             TextWriter wtr = null;
+            CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
             //
             try {
                 //
@@ -279,15 +280,13 @@ namespace TabbedDataHandler {
                 wtr = new StreamWriter(sfn);
                 //
                 //
-                CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
                 // Serializing under the invariant culture keeps the XML the same on every machine;
-                // if serialization throws, the thread's culture is not restored.
+                // the thread's culture is restored in finally, even if serialization throws.
                 Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
                 //
                 XmlSerializer ser = new XmlSerializer(this.GetType());
                 //
                 ser.Serialize(wtr, this);
-                Thread.CurrentThread.CurrentCulture = currentCulture;
                 //
                 bResult = true;
             }
@@ -296,6 +295,7 @@ namespace TabbedDataHandler {
                 bResult = false;
             }
             finally {
+                Thread.CurrentThread.CurrentCulture = currentCulture;
                 if (null != wtr)
                     wtr.Close();
             }
@@ -308,25 +308,25 @@ namespace TabbedDataHandler {
 
             sMsg = null;            // no message back.
             PatternFieldsList pflResult = null;
+            CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
 
             try {
 
                 XmlSerializer ser = new XmlSerializer(typeof(PatternFieldsList));
 
-                CultureInfo currentCulture = Thread.CurrentThread.CurrentCulture;
                 // Reads under the invariant culture to mirror how the file was written; the
-                // culture stays invariant if deserializing fails.
+                // culture is restored in finally, even if deserializing fails.
                 Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
                 //
                 pflResult = (PatternFieldsList)ser.Deserialize(strm);
                 //
-                Thread.CurrentThread.CurrentCulture = currentCulture;
             }
             catch (Exception e) {
                 sMsg = e.Message;
                 pflResult = null;
             }
             finally {
+                Thread.CurrentThread.CurrentCulture = currentCulture;
                 // The stream is always closed, so callers must not reuse it.
                 strm.Close();
             }

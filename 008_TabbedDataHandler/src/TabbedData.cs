@@ -588,18 +588,21 @@ namespace TabbedDataHandler {
 			TabbedData t = null;
 			// The per-thread depth must be raised before deserializing so code running during
 			// deserialization can see IsSerializationActiveOnThisThread. If an exception is
-			// thrown, the depth stays raised until ClearSerialization.
+			// thrown, finally lowers the depth again.
 			enterSerialization();
-			using (TextReader sr = new StreamReader(sfn))
-			using (XmlReader xr = XmlReader.Create(sr, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null })) {
-				XmlSerializer s = new XmlSerializer(typeof(TabbedData));
-				t = (TabbedData)s.Deserialize(xr);
-				// Rows are padded or trimmed to the field count before the fields are repaired;
-				// types are not rediscovered, so the stored types are kept.
-				t.Justify(false);
+			try {
+				using (TextReader sr = new StreamReader(sfn))
+				using (XmlReader xr = XmlReader.Create(sr, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null })) {
+					XmlSerializer s = new XmlSerializer(typeof(TabbedData));
+					t = (TabbedData)s.Deserialize(xr);
+					// Rows are padded or trimmed to the field count before the fields are repaired;
+					// types are not rediscovered, so the stored types are kept.
+					t.Justify(false);
+				}
+				t.Fields.RepairAfterLoad(out lstFieldDefunct);
+			} finally {
+				leaveSerialization();
 			}
-			t.Fields.RepairAfterLoad(out lstFieldDefunct);
-			leaveSerialization();
 			return t;
 		}
 		/// <summary>
@@ -622,15 +625,18 @@ namespace TabbedDataHandler {
 		/// <param name="eso">Options for Ascii/Unicode and BOM on all save operations.</param>
 		public void SaveXML(string sfn, ESaveOptions eso) {
 			enterSerialization();
-			// Field type names are refreshed before serializing so the XML carries the current
-			// types.
-			Fields.RepairFieldTypeNames();
-			using (TextWriter sw = GetOutputStream(sfn, eso)) {
-				XmlSerializer s = new XmlSerializer(this.GetType());
-				s.Serialize(sw, this);
-				sw.Flush();
+			try {
+				// Field type names are refreshed before serializing so the XML carries the current
+				// types.
+				Fields.RepairFieldTypeNames();
+				using (TextWriter sw = GetOutputStream(sfn, eso)) {
+					XmlSerializer s = new XmlSerializer(this.GetType());
+					s.Serialize(sw, this);
+					sw.Flush();
+				}
+			} finally {
+				leaveSerialization();
 			}
-			leaveSerialization();
 		}
 		public void SaveDelimited(string sfn, char chDelim, ESaveOptions eso) {
 			StringBuilder sb = new StringBuilder();
@@ -980,7 +986,7 @@ namespace TabbedDataHandler {
 				return 0;
 			int j = Fields.Count;
 			// Deletes from the end down to index i+1, so column i, the last with data, survives.
-			while (j-- > i) {
+			while (--j > i) {
 				DeleteField(j);
 			}
 			return cPruned;

@@ -220,9 +220,9 @@ namespace TabbedDataHandler
         {
             NameRaw = tbfld.NameRaw;
             Name = tbfld.Name;
-            // Copies the type through _edt for the same reason; Visible is not copied and stays
-            // true from the default constructor.
+            // Copies the type through _edt for the same reason.
             _edt = tbfld.DataType;
+            Visible = tbfld.Visible;
             FieldWidth = tbfld.FieldWidth;
             FormatString = tbfld.FormatString;
             IsIndexColumn = tbfld.IsIndexColumn;

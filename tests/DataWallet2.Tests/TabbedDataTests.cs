@@ -27,6 +27,34 @@ namespace DataWallet2.Tests
             TabbedData noHeader = TabbedData.OpenDelimited("x;y\r\nz;w\r\n", false, ';', false);
             Assert.Equal(2, noHeader.Data.Count);
             Assert.Equal(2, noHeader.Fields.Count);
+            Assert.Equal(new[] { "Field 0", "Field 1" }, noHeader.Fields.Select(f => f.Name));
+        }
+
+        [Fact]
+        public void AppendDelimitedOntoAnEmptyDatasetTakesTheColumns()
+        {
+            TabbedData tbd = new TabbedData();
+            tbd.AppendDelimited("A,B\r\nx,y\r\n", false, ',');
+            Assert.Equal(new[] { "A", "B" }, tbd.Fields.Select(f => f.Name));
+            Assert.Equal(new[] { "x", "y" }, tbd.Data[0]);
+        }
+
+        [Fact]
+        public void PruneVoidFieldsKeepsTheLastColumnWithData()
+        {
+            TabbedData tbd = TabbedData.CreateVoidData(4, 2);
+            foreach (DataList dl in tbd.Data)
+                dl[2] = dl[3] = "";
+            Assert.Equal(2, tbd.PruneVoidFields());
+            Assert.Equal(2, tbd.Fields.Count);
+            Assert.Equal("1, 0", tbd.Data[0][1]);
+        }
+
+        [Fact]
+        public void PatternWithIgnoreCaseTakesOtherLetterCase()
+        {
+            RegExFieldDynamic rx = new RegExFieldParameters("Code", "^[a-z]+$", null, null, true).GetField();
+            Assert.True(rx.IsValid("ABC"));
         }
 
         [Fact]
