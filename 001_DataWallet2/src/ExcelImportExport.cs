@@ -59,10 +59,15 @@ namespace DataWallet2
                                 doc.Datasets.Add(ds);
                             }
                         }
+                        else
+                        {
+                            // A cancelled dialog, or a workbook that would not open (already
+                            // reported), imports nothing: false with sMsg null.
+                            doc = null;
+                            return false;
+                        }
                     }
                 }
-                // This is also reached when no workbook was opened, so a cancelled dialog returns
-                // true with an empty document marked dirty.
                 doc.LastUpdated = DateTime.Now;
                 doc.Dirty = true;
             }

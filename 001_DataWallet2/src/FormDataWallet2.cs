@@ -370,7 +370,8 @@ namespace DataWallet2
             else
             {
                 DocumentAnchor? da = SelectedAnchor();
-                if (da == null)
+                // A wallet never saved has no path to remember.
+                if (da == null || string.IsNullOrEmpty(da.FileNamePath))
                     return;
 
                 string? sfn = da.FileNamePath;
@@ -1497,6 +1498,7 @@ namespace DataWallet2
             if (td != null)
             {
                 nds.Dataset = td;
+                nds.IsDirty = true;
                 TraceRecovery(nds, "recovered");
                 LoadGrid(tnd);
             }
@@ -2511,8 +2513,9 @@ namespace DataWallet2
             sMsg = null;
             try
             {
-                if (File.Exists(sfn))
-                    File.Delete(sfn);
+                // The wallet is written beside the old file first, so a failed write leaves the
+                // old file in place.
+                string sTmp = sfn + ".tmp";
 
                 // Stamp the date and time
                 var dtOld = doc.LastUpdated;
@@ -2522,10 +2525,14 @@ namespace DataWallet2
                 var lst = UpdateDatasetStamps(doc, dtThis);
 
                 using (var cg=DataWallet2Main.CursorGuard())
-                    b = doc.SaveZipEncrypt(sfn, sPassword, out sMsg);
+                    b = doc.SaveZipEncrypt(sTmp, sPassword, out sMsg);
 
                 if (b)
                 {
+                    if (File.Exists(sfn))
+                        File.Delete(sfn);
+                    File.Move(sTmp, sfn);
+
                     // The dirty flags are cleared and the path recorded only after a successful
                     // write. RegisterFileAccess then records the file and its password for the
                     // history list and stored-hash checks.
@@ -2593,16 +2600,21 @@ namespace DataWallet2
                 return;
 
             string? sErr = null;
+            // The plain copy does not become the wallet's file: Save keeps writing the encrypted one.
+            string? sWalletPath = anc.TheDocument.LoadedDocumentPath;
             try
             {
                 anc.TheDocument.LastUpdated = DateTime.Now;
-                anc.TheDocument.Save(sFileNamePath, null, out sErr);
-                MessageBox.Show(this, $"Saved as '{sFileNamePath}'", "Wallet Saved");
+                if (anc.TheDocument.Save(sFileNamePath, null, out sErr))
+                    MessageBox.Show(this, $"Saved as '{sFileNamePath}'", "Wallet Saved");
             }
             catch (Exception ex)
             {
                 sErr = ex.Message;
             }
+            anc.TheDocument.LoadedDocumentPath = sWalletPath;
+            if (sErr != null)
+                MessageBox.Show(this, sErr, "Document Save Error");
 
         }
         /// <summary>
@@ -2727,7 +2739,8 @@ namespace DataWallet2
 
             if (!ExcelImportExport.Import(this, out doc, out ssErr))
             {
-                MessageBox.Show(this, ssErr, "Excel Import Error");
+                if (ssErr != null)
+                    MessageBox.Show(this, ssErr, "Excel Import Error");
                 doc = null;
             }
             else
@@ -3147,7 +3160,8 @@ namespace DataWallet2
             // Step 1 Import
             if (!ExcelImportExport.Import(this, out doc1, out sErr))
             {
-                MessageBox.Show(this, sErr, "Excel Import Error");
+                if (sErr != null)
+                    MessageBox.Show(this, sErr, "Excel Import Error");
                 doc1 = null;
             }
 
@@ -3420,8 +3434,9 @@ namespace DataWallet2
         {
             try
             {
-                // Grid edits are saved first so the printout includes them.
-                this.SaveUpdatedDatasetGridIf();
+                // Grid edits and the tree's datasets are brought into the document first so the
+                // printout includes them.
+                PrepareDocumentForSaving(null);
 
                 PrintDataset psd = GetDatasetPrinter(theDoc, theSet);
 
@@ -3462,8 +3477,9 @@ namespace DataWallet2
 
             try
             {
-                // Grid edits are saved first so the preview includes them.
-                SaveUpdatedDatasetGridIf();
+                // Grid edits and the tree's datasets are brought into the document first so the
+                // preview includes them.
+                PrepareDocumentForSaving(null);
 
                 float fDpxX, fDpiY;
                 using (Graphics g = this.TheGrid.Grid.CreateGraphics())

@@ -279,7 +279,8 @@ namespace DataWallet2
 
         public void Dispose( )
             {
-            if ( _namedPipeServerStream != null ) _namedPipeServerStream.Dispose ( );
+            // Read once: the pipe callback may null the field at any moment.
+            _namedPipeServerStream?.Dispose ( );
             if ( _mutexApplication != null ) _mutexApplication.Dispose ( );
             }
         }

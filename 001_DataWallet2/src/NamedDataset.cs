@@ -110,7 +110,7 @@ namespace DataWallet2
                 sRet += " <void>";
                 }
 
-            return Name;
+            return sRet;
             }
 
         /// <summary>

@@ -30,14 +30,15 @@ namespace DataWallet2
                 shortcut.Description = sTitle;
                 string sExecutable = QuoteIfNecessary ( sExecutablePath );
                 string sDocument = QuoteIfNecessary ( sDocumentPath );
-                // With no executable, the document path alone becomes the target.
+                // With no executable, the document path alone becomes the target; otherwise the
+                // document is the executable's argument.
                 if ( string.IsNullOrEmpty ( sExecutable ) )
                     {
                     sExecutable = sDocument;
                     }
                 else
                     {
-                    sExecutable += " " + sDocument;
+                    shortcut.Arguments = sDocument;
                     }
 
                 shortcut.TargetPath = sExecutable;

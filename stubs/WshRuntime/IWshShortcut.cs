@@ -11,6 +11,7 @@ namespace IWshRuntimeLibrary
     {
         string Description { get; set; }
         string TargetPath { get; set; }
+        string Arguments { get; set; }
         void Save();
     }
 
@@ -22,6 +23,7 @@ namespace IWshRuntimeLibrary
 
         public string Description { get; set; } = "";
         public string TargetPath { get; set; } = "";
+        public string Arguments { get; set; } = "";
 
         /// <summary>
         /// Writes (or overwrites) the file as key=value lines under a [Shortcut] header. The folder
@@ -31,6 +33,7 @@ namespace IWshRuntimeLibrary
         {
             var text = "[Shortcut]\n"
                 + "TargetPath=" + OneLine(TargetPath) + "\n"
+                + "Arguments=" + OneLine(Arguments) + "\n"
                 + "Description=" + OneLine(Description) + "\n";
             File.WriteAllText(path, text, new UTF8Encoding(false));
         }

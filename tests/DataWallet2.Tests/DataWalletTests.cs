@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using TabbedDataHandler;
 using Xunit;
 using ZenraTra.Config;
@@ -165,6 +166,68 @@ namespace DataWallet2.Tests
                 Assert.Equal(new[] { b, a }, recent.DropDownItems.Cast<System.Windows.Forms.ToolStripItem>().Select(i => i.Tag));
             }
             finally { current.SetValue(null, oldCfg); }
+        }
+
+        [Fact]
+        public void DatasetTextMarksUnknownAndVoid()
+        {
+            Assert.Equal("<unknown> <void>", new NamedDataset().ToString());
+            Assert.Equal("Cards", SampleWallet().Datasets[1].ToString());
+        }
+
+        static object Call(FormDataWallet2 form, string name, params object[] args) =>
+            typeof(FormDataWallet2).GetMethod(name, Private, null, args.Select(a => a?.GetType() ?? typeof(string)).ToArray(), null).Invoke(form, args);
+
+        /// <summary>A form holding the wallet, as opening it does; each modal dialog it shows is closed as by Cancel.</summary>
+        static void WithWallet(DW2Doc doc, Action<FormDataWallet2, TreeNode> act)
+        {
+            PropertyInfo current = typeof(FormDataWallet2).Assembly.GetType("DataWallet2.DataWallet2Main").GetProperty("CurrentConfiguration");
+            object oldCfg = current.GetValue(null);
+            DW2Doc.ClearRecoveries();
+            try
+            {
+                current.SetValue(null, new Configurator());
+                using var form = new FormDataWallet2();
+                using var timer = new System.Windows.Forms.Timer { Interval = 300 };
+                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+                timer.Start();
+                act(form, doc == null ? null : (TreeNode)Call(form, "AddDocumentToTree", doc, null));
+            }
+            finally { current.SetValue(null, oldCfg); DW2Doc.ClearRecoveries(); }
+        }
+
+        [Fact]
+        public void CancelledExcelImportGivesNoWallet() => WithWallet(null, (form, _) =>
+        {
+            Assert.False(ExcelImportExport.Import(form, out DW2Doc doc, out string msg));
+            Assert.Null(doc);
+            Assert.Null(msg);
+        });
+
+        [Fact]
+        public void PrintPreviewTakesTheDatasetsInTheTree()
+        {
+            DW2Doc doc = SampleWallet();
+            NamedDataset first = doc.Datasets[0];
+            WithWallet(doc, (form, anchor) =>
+            {
+                anchor.Nodes.RemoveAt(1); // as Cut does
+                Call(form, "HandlePrintPreview");
+                Assert.Equal(new[] { first }, doc.Datasets);
+            });
+        }
+
+        [Fact]
+        public void RecoveredDatasetCountsAsUnsaved()
+        {
+            DW2Doc doc = SampleWallet();
+            doc.ResetDirty(); // as just saved
+            WithWallet(doc, (form, anchor) =>
+            {
+                Call(form, "LoadGrid", anchor.Nodes[0]);
+                Call(form, "RecoverCurrentGrid");
+                Assert.True(doc.Datasets[0].IsDirty);
+            });
         }
 
         [Fact]

@@ -51,6 +51,11 @@ namespace DataWallet2.Tests
                 string wallet = Path.Combine(Path.GetTempPath(), "My Wallet.dw2xz");
                 Assert.True(new ShortCutMaker().Create(null, wallet, "DataWallet2: My Wallet.dw2xz", "My Wallet.lnk", out string sMsg), sMsg);
                 Assert.Contains("TargetPath=\"" + wallet + "\"", File.ReadAllText(Path.Combine(desktop, "My Wallet.lnk")));
+                // With an executable, the wallet is its argument.
+                Assert.True(new ShortCutMaker().Create("/opt/dw/DataWallet2.exe", wallet, "DataWallet2", "Exe.lnk", out sMsg), sMsg);
+                string lnk = File.ReadAllText(Path.Combine(desktop, "Exe.lnk"));
+                Assert.Contains("TargetPath=\"/opt/dw/DataWallet2.exe\"\n", lnk);
+                Assert.Contains("Arguments=\"" + wallet + "\"", lnk);
             }
             finally
             {
