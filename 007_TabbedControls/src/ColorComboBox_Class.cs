@@ -64,12 +64,12 @@ namespace TabbedControls
 						e.Graphics.FillRectangle(colorSolid, bounds) ;
 						// Do the text
 						bounds = new Rectangle(e.Bounds.Width / 3,   e.Bounds.Top + 2, e.Bounds.Width * 3 / 4, e.Bounds.Height - 4) ;
-						// StringFormat is disposable, but this one is not wrapped in a using
-						// block.
-						StringFormat sf = new StringFormat() ;
-						sf.Alignment |= StringAlignment.Near ;
-						sf.LineAlignment |= StringAlignment.Center ;
-            e.Graphics.DrawString(clr.Name,   Font,   foreSolid,   bounds,  sf);
+						using(StringFormat sf = new StringFormat())
+						{
+							sf.Alignment |= StringAlignment.Near ;
+							sf.LineAlignment |= StringAlignment.Center ;
+							e.Graphics.DrawString(clr.Name,   Font,   foreSolid,   bounds,  sf);
+						}
 						// Finish up
 						e.DrawFocusRectangle() ;
 						return ;

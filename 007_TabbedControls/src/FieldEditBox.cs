@@ -40,7 +40,8 @@ namespace TabbedControls
         Color ColorOK { get; set; }
         private void SetColor()
         {
-            Color c = Field.VerifyFieldData(tbxField.Text) ? ColorOK : ColorInvalid;
+            // A box made without a field (the designer's constructor) has nothing to verify.
+            Color c = (Field == null || Field.VerifyFieldData(tbxField.Text)) ? ColorOK : ColorInvalid;
             tbxField.BackColor = c;
         }
 

@@ -94,8 +94,7 @@ namespace TabbedControls
     {
       LoadFieldTypes();
       LoadFields();
-      // Loading the first field sets the name box, whose TextChanged handler is unguarded and sets
-      // bFieldNameChanged. This clears it so Add starts disabled.
+      // Clears any change flag so Add starts disabled.
       FinishChanges();
       // Starts at zero so OK reports Cancel unless Add, Delete, Save or a reorder follows.
       cChanges = 0;
@@ -240,8 +239,7 @@ namespace TabbedControls
       // guard keeps this from calling SyncControlsToSelectedField a second time.
       lbxFields.Items[lbxFields.SelectedIndex] = holdfld;
       SyncControlsToSelectedField();
-      // SyncControlsToSelectedField rewrote the name box and set the flag again, so it is cleared
-      // here.
+      // The saved edit is no longer pending, so the flags are cleared here.
       ResetChanges();
       cFiddle--;
       cChanges++;
@@ -330,6 +328,10 @@ namespace TabbedControls
 
     private void tbxFieldName_TextChanged(object sender, EventArgs e)
     {
+      if (cFiddle > 0)
+      {
+        return;
+      }
       bFieldNameChanged = true;
       HandleActivation();
     }

@@ -549,8 +549,11 @@ namespace TabbedControls
 
 		private void FormFindReplace_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			// Closing is always cancelled. The dialog is hidden and reset so the same instance can
-			// be shown again.
+			// Closing by the user is cancelled: the dialog is hidden and reset so the same instance
+			// can be shown again. Other closes (owner closing, application exit) go ahead, so
+			// FormClosed removes the static subscription.
+			if (e.CloseReason != CloseReason.UserClosing)
+				return;
 			e.Cancel = true;
 			this.HandleChange(EChange.Close);
 		}

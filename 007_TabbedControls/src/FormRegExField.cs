@@ -109,8 +109,8 @@ namespace TabbedControls
       bool bSel = IsCurrentEditPatternOK() || GetCurrentSelectedPattern() != null;
       butnTest.Enabled = bSel && !string.IsNullOrEmpty(tbxTest.Text);
       butnDelete.Enabled = bSel;
-      // ckbxTested is only ever set by a successful test and is cleared when the expressions or
-      // test text change, so Update needs a fresh passing test.
+      // ckbxTested is only ever set by a successful test and is cleared when the expressions,
+      // ignore-case box or test text change, so Update needs a fresh passing test.
       butnUpdate.Enabled = bSel && ckbxTested.Checked;
       // Re-evaluated on each pass, so the browse icon appears only while a handler is attached.
       pbxUrl.Visible = BrowseUrlEvent != null;
@@ -195,7 +195,8 @@ namespace TabbedControls
     private void LoadCurrentSelectedPattern()
       {
       // Clearing first also unchecks ckbxTested, so a loaded pattern must be tested again before
-      // Update.
+      // Update. cFiddle keeps the ignore-case box it sets from counting as a change.
+      cFiddle++;
       ClearPattern();
       //
       RegExFieldParameters rxfp = GetCurrentSelectedPattern();
@@ -208,6 +209,7 @@ namespace TabbedControls
         ckbxPatIgnoreCase.Checked = rxfp.IgnoreCase;
         tbxPatExprs.Text = ConvertExpressions(rxfp);
         }
+      cFiddle--;
       HandleActivation();
       }
 
@@ -455,8 +457,14 @@ namespace TabbedControls
 
     private void HandleIgnoreCaseChanged()
       {
-      // Toggling the checkbox counts as a change, even before Update.
+      // Loading a pattern sets the checkbox too, which is no change.
+      if (cFiddle > 0)
+        return;
+      // Toggling the checkbox counts as a change, even before Update, and the pattern must be
+      // tested again.
       cUpdate++; // recognizes a modification
+      ckbxTested.Checked = false;
+      HandleActivation();
       }
 
     /// <summary>

@@ -27,13 +27,13 @@ namespace TabbedControls
         }
         static string DefaultTabPageName() { return string.Format("Dataset_{0}", cPagesCreated); }
         /// <summary>
-        /// Returns the name for the current count, then advances it, so two calls in a row give
-        /// different names.
+        /// Advances the count, then returns the name for it, so it never repeats a name already
+        /// given to a page or by an earlier call.
         /// </summary>
         public static string NextDefaultTabPageName()
         {
-            string sTabName = DefaultTabPageName();
             ++cPagesCreated;
+            string sTabName = DefaultTabPageName();
             return sTabName;
         }
         #endregion

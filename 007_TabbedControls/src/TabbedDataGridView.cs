@@ -584,8 +584,10 @@ namespace TabbedControls
 
 		public void RefreshStyles()
 			{
-			// Prepare member variables for save/restore.
+			// Prepare member variables for save/restore; the font made by the last refresh is
+			//	released first.
 
+			SavedGridFont?.Dispose();
 			SavedGridFont = new Font(Font, FontStyle.Regular);
 
 			// Wire selected colors.
@@ -861,9 +863,10 @@ namespace TabbedControls
 			if (!ValidCopyPasteTarget(ERangeCopyPaste.Cell, iCol, iRow))
 				return;
 
-			// Kill out operation.
+			// Kill out operation; V and X paste and cut only with the Control key, so typed
+			//	letters reach the cell.
 
-			if (this.ReadOnly)
+			if (this.ReadOnly || !e.Control)
 				return;
 
 			DataList dlx = null;
@@ -872,7 +875,6 @@ namespace TabbedControls
 
 			switch (e.KeyCode)
 				{
-				// Only the key code is tested, so V and X act with or without modifier keys.
 				case Keys.V:
 					dlx = GetClipboardDataList();
 					break;
@@ -953,10 +955,13 @@ namespace TabbedControls
 
 			// Convert clipboard contents to a DataList class.
 
-			string s = Clipboard.GetText();
+			string s = Clipboard.GetText().Replace("\r\n", "\n");
+			// A line end closing the text (as other programs copy a value) adds no item.
+			if (s.EndsWith("\n"))
+				s = s.Substring(0, s.Length - 1);
 			// The text is split both ways and the split with more pieces wins. A multi-line column
 			// paste becomes one item per line and a single tab-separated row becomes one item per
-			// field. With "\r\n" endings every line but the last keeps its '\r'.
+			// field.
 			string[] das = s.Split('\n');
 			string[] tas = s.Split('\t');
 
@@ -1309,9 +1314,10 @@ namespace TabbedControls
 
 		public bool MoveRow(int iRowFrom, int iRowTo)
 			{
-			// Validate operation.
+			// Validate operation; a read-only grid moves nothing, as the insert below would not
+			//	put the removed row back.
 
-			if (!IsValidRow(iRowFrom) || !IsValidRow(iRowTo) || iRowFrom == iRowTo)
+			if (this.ReadOnly || !IsValidRow(iRowFrom) || !IsValidRow(iRowTo) || iRowFrom == iRowTo)
 				return false;
 
 			// Move row...
@@ -1419,7 +1425,9 @@ namespace TabbedControls
 
 		public List<int> GetSelectedRows()
 			{
-			int cRows = SelectedRowCount();
+			// Counted on SelectedRows itself: Mono leaves the new row out of it, though its
+			//	selected state is counted by SelectedRowCount.
+			int cRows = SelectedRows.Count;
 
 			List<int> lstRows = new List<int>();
 
@@ -1427,8 +1435,11 @@ namespace TabbedControls
 				{
 				for (int ix = 0; ix < cRows; ix++)
 					{
-					// SelectedRows holds only whole-row selections. Cells selected in other modes
-					// are counted but not listed.
+					// SelectedRows holds only whole-row selections. The uncommitted new row is left
+					// out, as it can be neither removed nor moved.
+					if (SelectedRows[ix].IsNewRow)
+						continue;
+
 					int iRow = SelectedRows[ix].Index;
 
 					lstRows.Add(iRow);

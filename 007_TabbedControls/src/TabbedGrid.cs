@@ -256,9 +256,9 @@ namespace TabbedControls
 
         public string FileFullPath()
         {
-            // With no directory recorded, only the bare name without extension is returned.
+            // With no directory recorded, only the file name with its extension is returned.
             if (String.IsNullOrEmpty(FileNamePath))
-                return FileNameOnly;
+                return FileNameExt;
             return Path.Combine(FileNamePath, FileNameExt);
         }
 
@@ -431,12 +431,12 @@ namespace TabbedControls
             if (Grid.ReadOnly)
                 return;
 
+            // Commit any in-progress cell edit before the row is read for the dialog. Committing
+            // the new-row line makes it an active row, which is then updated in place.
+            Grid.EndEdit();
             FieldMap fm = new FieldMap(Grid);
             DataList dt = fm.ConvertRowToDataList(Grid, iRow);
             FieldList fieldlist = fm.ConvertToFieldList();
-            // Commit any in-progress cell edit before the dialog changes the same row. Committing
-            // the new-row line makes it an active row, which is then updated in place.
-            Grid.EndEdit();
             // An index equal to ActiveRowCount means the edit appends a new row with Rows.Add. Any
             // smaller index updates that row in place.
             bool bAddingNewRow = (iRow == Grid.ActiveRowCount());
@@ -1075,7 +1075,10 @@ namespace TabbedControls
                     else
                         Clipboard.SetText(sb.ToString());
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(this, ex.Message, "Copy Failed");
+                }
             }
         }
 

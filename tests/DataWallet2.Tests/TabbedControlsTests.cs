@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using TabbedControls;
 using TabbedDataHandler;
@@ -108,6 +110,64 @@ namespace DataWallet2.Tests
                 Assert.True(TabbedGrid.HandleFindReplace(frp, out var fr));
                 Assert.True(TabbedGrid.HandleFindReplace(frp, out fr));
                 Assert.Equal((0, 1), (fr.LastFindColumn, fr.LastFindRow));
+            }
+        }
+
+        static void Key(TabbedGrid tbg, Keys k) =>
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tbg.Grid, new object[] { new KeyEventArgs(k) });
+
+        [Fact]
+        public void GridPastesByCtrlKeyOnlyAndTakesWindowsLineEnds()
+        {
+            using (var frm = new Form())
+            {
+                var tbg = ShowGrid(frm, Sample());
+                tbg.Grid.CurrentCell = tbg.Grid[0, 0];
+                Clipboard.SetText("p\r\n");
+                Assert.Equal(new[] { "p" }, TabbedDataGridView.GetClipboardDataList());
+                Key(tbg, Keys.V);
+                Key(tbg, Keys.X);
+                Assert.Equal("x", tbg.Grid.GetSafeStringValue(0, 0));
+                Key(tbg, Keys.Control | Keys.V);
+                Assert.Equal("p", tbg.Grid.GetSafeStringValue(0, 0));
+            }
+        }
+
+        [Fact]
+        public void RowMovesAndDeletesKeepTheData()
+        {
+            using (var frm = new Form())
+            {
+                var tbg = ShowGrid(frm, Sample());
+                tbg.Grid.ReadOnly = true;
+                Assert.False(tbg.Grid.MoveRow(0, 1));
+                Assert.Equal("x y x", ColumnText(tbg, 0));
+                tbg.Grid.ReadOnly = false;
+                foreach (DataGridViewRow dgvr in tbg.Grid.Rows)
+                    dgvr.Selected = true;
+                Assert.Equal(3, tbg.Grid.DeleteSelectedRows());
+                Assert.Equal(0, tbg.Grid.ActiveRowCount());
+            }
+        }
+
+        [Fact]
+        public void FieldEditBoxLoadsAndFindDialogLetsTheProgramExit()
+        {
+            Exception exLoad = null;
+            ThreadExceptionEventHandler teh = (s, e) => exLoad = e.Exception;
+            Application.ThreadException += teh;
+            using (var frm = new Form())
+            {
+                frm.Controls.Add(new FieldEditBox());
+                frm.Show();
+                Application.ThreadException -= teh;
+                Assert.Null(exLoad);
+                var ffr = new FormFindReplace();
+                ffr.Show(frm);
+                var cea = new CancelEventArgs();
+                Application.Exit(cea);
+                Assert.False(cea.Cancel);
+                Assert.True(ffr.IsDisposed);
             }
         }
 
