@@ -70,8 +70,8 @@ namespace ZenraTra.Forms
 					// Quotes the executable path so paths with spaces are passed to the shell as
 					// one token.
 					string sValueForKey = string.Format(@"""{0}"" {1}", sExePathFile, sArgs);
-					RegistryKey ModifyFileAssociationKey = RegHandler.RegKeyCreateSafely(Registry.ClassesRoot, sCmd);
-					ModifyFileAssociationKey.SetValue(null, sValueForKey, RegistryValueKind.String);
+					using (RegistryKey ModifyFileAssociationKey = RegHandler.RegKeyCreateSafely(Registry.ClassesRoot, sCmd))
+						ModifyFileAssociationKey.SetValue(null, sValueForKey, RegistryValueKind.String);
 					bRet = true;
 				}
 			}
@@ -81,6 +81,7 @@ namespace ZenraTra.Forms
 				// A failure part way through rolls back the document classes, but a command key
 				// already written stays.
 				this.UnregisterDocuments();
+				bRet = false;
 			}
 			// associate each document class with this application using a 'shell verb'
 			return bRet;

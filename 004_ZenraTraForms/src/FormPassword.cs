@@ -87,7 +87,7 @@ namespace ZenraTra.Forms
 
             // Only the file name part goes in the title; it is empty when FileNamePath is unset.
             string fname = String.IsNullOrEmpty(FileNamePath) ? String.Empty : Path.GetFileName(FileNamePath);
-            Text = String.Format("{0}: {1}", OriginalTitle, Path.GetFileName(fname));
+            Text = String.Format("{0}: {1}", title, Path.GetFileName(fname));
 
             HandleActivation();
             }
@@ -252,11 +252,11 @@ namespace ZenraTra.Forms
 
         private void butnOK_Click(object sender, EventArgs e)
             {
-            // With a stored hash in QueryPassword, Password is only set by the auto-accept path in
-            // HandleActivation.
+            // With a stored hash in use in QueryPassword, Password is only set by the auto-accept
+            // path in HandleActivation.
             if(Mode == EMode.NewPassword) Password = tbxNewPassword.Text;
             else if (Mode == EMode.QueryPassword && 
-                String.IsNullOrEmpty(StoredPasswordHash)) Password = tbxPassword.Text;
+                !HavePasswordHash()) Password = tbxPassword.Text;
 
             DialogResult = DialogResult.OK;
             }

@@ -149,9 +149,9 @@ namespace ZenraTra.Forms
             {
                 ListViewItem lvi = lvw.Items[nrow];
                 rBounds = lvi.Bounds;
-                // Top and Bottom are both inclusive, so a Y on the line shared by two rows matches
-                // the upper row.
-                if (rBounds.Top <= ptCtl.Y && (rBounds.Bottom >= ptCtl.Y))
+                // Top is inclusive and Bottom exclusive, so a Y on a row's top line matches that
+                // row, not the one above.
+                if (rBounds.Top <= ptCtl.Y && (rBounds.Bottom > ptCtl.Y))
                 {
                     ncurrow = nrow;
                     break;

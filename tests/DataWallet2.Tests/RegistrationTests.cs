@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Drawing;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
+using ZenraTra.Forms;
+using ZenraTra.General;
 
 namespace DataWallet2.Tests
 {
@@ -12,6 +16,12 @@ namespace DataWallet2.Tests
         class TestRegistrar : DW2DocumentRegistrar
         {
             public TestRegistrar() { sExePathFile = new Uri(typeof(DW2DocumentRegistrar).Assembly.CodeBase).LocalPath; }
+        }
+
+        // The exe name is too long for a registry key, so writing the application command key throws.
+        class LongNameRegistrar : TestRegistrar
+        {
+            public LongNameRegistrar() { sExePathFile = Path.Combine(Path.GetDirectoryName(sExePathFile), new string('x', 256) + ".exe"); }
         }
 
         // Main sets the privilege from IsAdministrator (root under Mono); the test host never runs Main.
@@ -37,6 +47,44 @@ namespace DataWallet2.Tests
                 Assert.True(registrar.PerformDocumentRegistration(false, out sMsg), sMsg);
             }
             Assert.False(registrar.DocumentsRegistered());
+        }
+
+        [Fact]
+        public void FailedCommandKeyWriteReportsFailureAndRollsBack()
+        {
+            CheckAdministratorPrivilege();
+            var registrar = new LongNameRegistrar();
+            try
+            {
+                Assert.False(registrar.PerformDocumentRegistration(true, out string sMsg));
+                Assert.False(registrar.DocumentsRegistered());
+            }
+            finally
+            {
+                registrar.PerformDocumentRegistration(false, out _);
+            }
+        }
+
+        [Fact]
+        public void QueryPasswordIgnoringStoredHashGivesTypedPassword()
+        {
+            using (var form = new FormPassword(FormPassword.EMode.QueryPassword, null))
+            {
+                form.StoredPasswordHash = FormPassword.HashPassword("other1", FormPassword.EHash.SHA2);
+                form.IgnoreStoredPasswordHashes = true;
+                form.Show();
+                form.Controls.Find("tbxPassword", true)[0].Text = "secret1";
+                ((Button)form.Controls.Find("butnOK", true)[0]).PerformClick();
+                Assert.Equal("secret1", form.Password);
+            }
+        }
+
+        [Fact]
+        public void CartesianConversionMirrorsAboutTheFullHeight()
+        {
+            var ctl = new Control { Height = 100 };
+            Assert.Equal(new Point(5, 100), TrigUtilities.SelfGDIFromCartesian(ctl, new Point(5, 0)));
+            Assert.Equal(new Point(5, 30), TrigUtilities.CartesianFromSelfGDI(ctl, new Point(5, 70)));
         }
 
         [Fact]

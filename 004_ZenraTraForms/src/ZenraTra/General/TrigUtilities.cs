@@ -264,14 +264,14 @@ namespace ZenraTra.General
 		{
 			// Matches SelfGDIFromCartesian exactly; the mirror about Height/2 is its own inverse,
 			// so applying it twice returns the point.
-			return new Point(pt.X, ctl.Height / 2 - pt.Y);
+			return new Point(pt.X, ctl.Height - pt.Y);
 		}
 		// convert a point in the GDI coordinate system to the Cartesian coordinate system
 		// gdi --> origin is in upper left corner
 		// Cartesian --> origin is in lower left corner
 		public static Point SelfGDIFromCartesian(Control ctl, Point pt)
 		{
-			return new Point(pt.X, ctl.Height / 2 - pt.Y);
+			return new Point(pt.X, ctl.Height - pt.Y);
 		}
 		// convert a GDI point given a control, to a point where the origin of the coordinate
 		// system is the center of the control, with the y-values reversed
