@@ -138,8 +138,8 @@ namespace ZenraTra.Config
     public static System.Drawing.Image GetImageByName( Assembly asm, string sFolder, string imgName, 
       bool bDisposeStream = true )
     {
-      // Uses the entry application's name as the prefix rather than asm's own name.
-      string sResourceName = ResourceName( imgName, sFolder );
+      // Uses asm's own name as the prefix, the dotted form its manifest resources carry.
+      string sResourceName = ResourceName( asm.GetName().Name, imgName, sFolder );
 
       Stream strm = asm.GetManifestResourceStream( sResourceName );
       if (strm == null )
@@ -167,14 +167,14 @@ namespace ZenraTra.Config
 
     public static Stream GetResourceStream( Assembly asm, string sRes )
     {
-      // The name is prefixed with the entry application's name whichever assembly is searched.
-      string sResName = ResourceName( sRes );
+      // The name is prefixed with the name of the assembly searched.
+      string sResName = ResourceName( asm.GetName().Name, sRes, null );
       return asm.GetManifestResourceStream( sResName );
     }
 
     public static Stream GetResourceStream( Type typeBase, string sRes )
     {
-      string sResName = ResourceName( sRes );
+      string sResName = ResourceName( typeBase.Assembly.GetName().Name, sRes, null );
       return typeBase.Assembly.GetManifestResourceStream( sResName );
     }
 
@@ -455,12 +455,18 @@ namespace ZenraTra.Config
 
         // Serialization runs under the invariant culture so numbers and dates written to the file
         // do not depend on the user's regional settings. The caller's culture is restored
-        // afterwards. If Serialize throws, the invariant culture stays on this thread.
+        // afterwards, also when Serialize throws.
         CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
         System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-        XmlSerializer serializer = new XmlSerializer( GetType() );
-        serializer.Serialize( outWriter, this );
-        System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        try
+        {
+          XmlSerializer serializer = new XmlSerializer( GetType() );
+          serializer.Serialize( outWriter, this );
+        }
+        finally
+        {
+          System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
 
         // Recorded before the encrypted write and OnAfterSaving, so a later failure still leaves
         // this path in place for the next save.
@@ -487,8 +493,10 @@ namespace ZenraTra.Config
         {        
           // Truncates whatever the earlier, longer file held past the point just written. The
           // stream is opened with OpenOrCreate, so without this a shorter document would keep
-          // stale tail bytes and no longer parse.
-          outXML.SetLength( outXML.Position ); // Dont leave un flushed bytes at the end of the file!!!
+          // stale tail bytes and no longer parse. When serialization or encryption failed before
+          // anything was written, the earlier file is kept as it was.
+          if ( outXML.Position > 0 )
+            outXML.SetLength( outXML.Position ); // Dont leave un flushed bytes at the end of the file!!!
           outXML.Close();
           outXML.Dispose();
         }
@@ -564,11 +572,17 @@ namespace ZenraTra.Config
         serializer = new XmlSerializer( typeof( TXML ) );
         UtilitySerializer.enterSerialization();
         // Must match the invariant culture used when saving, or culture-formatted values would
-        // parse differently.
+        // parse differently. The caller's culture is restored also when Deserialize throws.
         culture = System.Threading.Thread.CurrentThread.CurrentCulture;
         System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-        obj = serializer.Deserialize( inReader );
-        System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        try
+        {
+          obj = serializer.Deserialize( inReader );
+        }
+        finally
+        {
+          System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+        }
         txout = (TXML) obj;
         txout.LoadedDocumentPath = sPath;
         // Identity and version checks run after deserialization, because they compare values read
@@ -668,6 +682,7 @@ namespace ZenraTra.Config
       sMsg = null;
 
       bool bEncrypt = !string.IsNullOrEmpty( sPassword );
+      FileStream fsOut = null;
       try
       {
         tx.LastUpdateTimeStamp = DateTime.Now;
@@ -680,7 +695,7 @@ namespace ZenraTra.Config
         UtilitySerializer.enterSerialization();
         if ( bEncrypt )
         {
-          FileStream fsOut = new FileStream( sPath, FileMode.OpenOrCreate, FileAccess.Write );
+          fsOut = new FileStream( sPath, FileMode.OpenOrCreate, FileAccess.Write );
           if ( fsOut == null )
             throw new ApplicationException( "UtilitySerializer: unable to create encrypted and compressed output file" );
           // The data is compressed before encryption, and LoadCompressed reverses the two steps in
@@ -705,6 +720,8 @@ namespace ZenraTra.Config
       }
       finally
       {
+        if ( fsOut != null )
+          fsOut.Close();
         UtilitySerializer.leaveSerialization();
       }
       return ( sMsg == null );

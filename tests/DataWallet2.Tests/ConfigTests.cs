@@ -12,6 +12,12 @@ namespace DataWallet2.Tests
             new CaseInsensitiveStringKeySerializableDictionary<string>();
     }
 
+    public class FailingSettings : XMLConfig
+    {
+        public string Note { get; set; }
+        public string Failing { get => Note == "fail" ? throw new InvalidOperationException("no") : ""; set { } }
+    }
+
     public class TestDoc : SerializedDocument
     {
         static TestDoc() { UseQualifiedDocumentIdentity = true; }
@@ -74,6 +80,24 @@ namespace DataWallet2.Tests
             Assert.True(Save(new TestSettings { Note = "short" }, path, compressed, password, out msg), msg);
             Assert.True(Load(path, compressed, password, out TestSettings doc, out msg), msg);
             Assert.Equal("short", doc.Note);
+        }
+
+        [Theory]
+        [InlineData(null)]
+        [InlineData("secret")]
+        public void FailedSaveKeepsThePreviousFile(string? password)
+        {
+            string path = File("f.xml");
+            Assert.True(new FailingSettings { Note = "kept" }.Save(path, password, out string msg), msg);
+            Assert.False(new FailingSettings { Note = "fail" }.Save(path, password, out msg));
+            Assert.True(UtilitySerializer.Load(path, password, out FailingSettings back, out msg), msg);
+            Assert.Equal("kept", back.Note);
+        }
+
+        [Fact]
+        public void ResourceStringComesFromTheGivenAssembly()
+        {
+            Assert.StartsWith("Country,Code", UtilitySerializer.GetResourceString(typeof(TabbedDataHandler.PatternFieldsList), "TLDCountries.csv"));
         }
 
         [Fact]
