@@ -262,7 +262,7 @@ namespace ZenraTra.General
 		// coordinate system for the provided control
 		public static Point CartesianFromSelfGDI(Control ctl, Point pt)
 		{
-			// Matches SelfGDIFromCartesian exactly; the mirror about Height/2 is its own inverse,
+			// Matches SelfGDIFromCartesian exactly; the mirror about the height is its own inverse,
 			// so applying it twice returns the point.
 			return new Point(pt.X, ctl.Height - pt.Y);
 		}
