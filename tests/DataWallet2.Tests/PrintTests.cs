@@ -103,10 +103,7 @@ namespace DataWallet2.Tests
         {
             using (var frm = new Form())
             {
-                var tbg = new TabbedGrid { Dock = DockStyle.Fill };
-                frm.Controls.Add(tbg);
-                frm.Show();
-                tbg.LoadData(TabbedData.OpenDelimited("Site\r\na.example.com\r\n", false, ','));
+                var tbg = TabbedControlsTests.ShowGrid(frm, TabbedData.OpenDelimited("Site\r\na.example.com\r\n", false, ','));
 
                 // As FormDataWallet2.GetDatasetPrinter builds it with the wallet selected.
                 var lst = new PrintDataset.DatasetTupleList("Wallet") { new PrintDataset.DatasetTuple("Cards", TabbedData.OpenDelimited("Bank,Number,Expires\r\nb,4111,12/30\r\n", false, ',')) };

@@ -69,7 +69,7 @@ namespace DataWallet2.Tests
             }
         }
 
-        static TabbedGrid ShowGrid(Form frm, TabbedData tbd)
+        internal static TabbedGrid ShowGrid(Form frm, TabbedData tbd)
         {
             var tbg = new TabbedGrid { Dock = DockStyle.Fill };
             frm.Controls.Add(tbg);
