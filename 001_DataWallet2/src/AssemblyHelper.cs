@@ -75,9 +75,7 @@ namespace DataWallet2
             StringBuilder sb =new StringBuilder("DataWallet2");
             sb.Append(".");
             sb.Append(sResName);
-            Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream(sb.ToString());
-
-            return s;
+            return Assembly.GetExecutingAssembly().GetManifestResourceStream(sb.ToString());
         }
 
         public static string GetResourceString(string sResName)

@@ -183,8 +183,7 @@ namespace DataWallet2
 
             // Returns a new TabbedData built from the stored one. With bPeek the snapshot stays on
             // the stack.
-            TabbedData data = new TabbedData((bPeek) ? stk.Peek() : stk.Pop(), true);
-            return data;
+            return new TabbedData((bPeek) ? stk.Peek() : stk.Pop(), true);
         }
 
         /// <summary>

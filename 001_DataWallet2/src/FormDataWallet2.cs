@@ -214,8 +214,7 @@ namespace DataWallet2
 
             TabbedDataGridView.SortByFieldType = CurrentConfiguration.SortFieldsByType;
 
-            Font font = CurrentConfiguration.FontHelperTree.GetFont();
-            TheTreeView.Font = font;
+            TheTreeView.Font = CurrentConfiguration.FontHelperTree.GetFont();
 
         }
         private void SetColors()
@@ -374,8 +373,7 @@ namespace DataWallet2
                 if (da == null || string.IsNullOrEmpty(da.FileNamePath))
                     return;
 
-                string? sfn = da.FileNamePath;
-                CurrentConfiguration.LastFileLoaded = sfn;
+                CurrentConfiguration.LastFileLoaded = da.FileNamePath;
                 CurrentConfiguration.FavoriteFileSet = true;
             }
 
@@ -787,8 +785,7 @@ namespace DataWallet2
         {
             get
             {
-                TreeNode? tndCurr = CurrentGridNode;
-                return DatasetFromTreeNode(tndCurr);
+                return DatasetFromTreeNode(CurrentGridNode);
             }
         }
         /// <summary>
@@ -1870,8 +1867,7 @@ namespace DataWallet2
         {
             foreach (TreeNode tnd in TheTreeView.Nodes)
             {
-                var anchor = AnchorFromTreeNode(tnd);
-                yield return anchor;
+                yield return AnchorFromTreeNode(tnd);
             }
         }
         private bool AnyAnchorsDirty()
@@ -2734,13 +2730,13 @@ namespace DataWallet2
         }
         private void HandleImportExcel()
         {
-            string? ssErr;
+            string? sErr;
             DW2Doc? doc = null;
 
-            if (!ExcelImportExport.Import(this, out doc, out ssErr))
+            if (!ExcelImportExport.Import(this, out doc, out sErr))
             {
-                if (ssErr != null)
-                    MessageBox.Show(this, ssErr, "Excel Import Error");
+                if (sErr != null)
+                    MessageBox.Show(this, sErr, "Excel Import Error");
                 doc = null;
             }
             else
@@ -2889,15 +2885,15 @@ namespace DataWallet2
             if (nd == null)
                 return;
 
-            string? safeNamme = MakeSafeFileName(nd.Name);
-            if (safeNamme == null)
-                safeNamme = "ExportedDataset";
+            string? safeName = MakeSafeFileName(nd.Name);
+            if (safeName == null)
+                safeName = "ExportedDataset";
 
             string? sFileNamePath = null;
             var dr= DialogResult.Cancel;
             using (var dlg = PrepareTextFileSaveDialog(null))
             {
-                dlg.FileName = safeNamme;
+                dlg.FileName = safeName;
                 dr=dlg.ShowDialog(this);
                 if (dr == DialogResult.OK)
                     sFileNamePath = dlg.FileName;
@@ -3066,7 +3062,7 @@ namespace DataWallet2
         /// </summary>
         private void HandleCreateShortcut()
         {
-            const string sFile = "Create Desktop Shortcut";
+            const string sCaption = "Create Desktop Shortcut";
 
             DocumentAnchor? anc = SelectedAnchor();
             if (anc == null)
@@ -3075,19 +3071,19 @@ namespace DataWallet2
             if (!AreDocumentTypesRegistered)
             {
                 MessageBox.Show(this, "Please register document types first.  See the \"Options\" menu item \"Register Documents\"",
-                    sFile);
+                    sCaption);
                 return;
             }
 
             if (anc.TheDocument.DesktopShortcutCreated && !DataWallet2Main.YesNoQuestion(
-                "A shortcut was already created for this file. Continue anyway?",sFile))
+                "A shortcut was already created for this file. Continue anyway?",sCaption))
                 return;
 
             string? sfnSrc = anc.TheDocument?.LoadedDocumentPath;
             if (String.IsNullOrEmpty(sfnSrc))
             {
                 MessageBox.Show(this, "This wallet has not been saved yet. Please save the file and retry.",
-                    sFile);
+                    sCaption);
                 return;
             }
 
@@ -3151,7 +3147,7 @@ namespace DataWallet2
         /// </summary>
         private void TestImportExportOpenClose()
         {
-            const string sFile = "TemporaryPassword";
+            const string sPassword = "TemporaryPassword";
 
             string? sErr;
             DW2Doc? doc1 = null;
@@ -3180,7 +3176,7 @@ namespace DataWallet2
                         sfn = sd.FileName;
                         doc1.PrettyName = "Test Wallet";
 
-                        if (!doc1.SaveZipEncrypt(sfn, sFile, out sErr))
+                        if (!doc1.SaveZipEncrypt(sfn, sPassword, out sErr))
                         {
                             MessageBox.Show(this, sErr, "Document Save Error");
                         }
@@ -3188,7 +3184,7 @@ namespace DataWallet2
 
                 if (File.Exists(sfn))
                 {
-                    if (!DW2Doc.Load(sfn, sFile, out doc2, out sErr))
+                    if (!DW2Doc.Load(sfn, sPassword, out doc2, out sErr))
                     {
                         MessageBox.Show(this, sErr, "Document Load Error");
                     }
@@ -3302,13 +3298,13 @@ namespace DataWallet2
             // +1 or -1.
             float fDelta = float.MaxValue;
             // The key code alone: under Mono, KeyValue also carries the modifier bits.
-            switch ((int)e.KeyCode)
+            switch (e.KeyCode)
             {
-                case 107:
-                case 187:
+                case Keys.Add:
+                case Keys.Oemplus:
                     fDelta = 1; break;
-                case 109:
-                case 189:
+                case Keys.Subtract:
+                case Keys.OemMinus:
                     fDelta = -1; break;
                 default:
                     break;
@@ -3337,8 +3333,8 @@ namespace DataWallet2
         /// </summary>
         private void ZoomInOut(float fDelta)
         {
-            const float iDeltaInterval = 0.05f;
-            float fStep1 = iDeltaInterval * fDelta;
+            const float fDeltaInterval = 0.05f;
+            float fStep1 = fDeltaInterval * fDelta;
             float fFontScale = 1.0f + fStep1;
             float fFormScale = 1.0f + fStep1 / 1.50f;
 
@@ -3481,10 +3477,10 @@ namespace DataWallet2
                 // preview includes them.
                 PrepareDocumentForSaving(null);
 
-                float fDpxX, fDpiY;
+                float fDpiX, fDpiY;
                 using (Graphics g = this.TheGrid.Grid.CreateGraphics())
                 {
-                    fDpxX = g.DpiX;
+                    fDpiX = g.DpiX;
                     fDpiY = g.DpiY;
                 }
 

@@ -185,7 +185,7 @@ namespace DataWallet2
         /// </summary>
         public static string Password( int ichMin = -1, int ichMax = -1, string sCharSet = null )
             {
-            string str = "";
+            string spw = "";
             if ( ichMin < 0 )
                 ichMin = MinChars;
             if ( ichMax < 0 )
@@ -194,24 +194,24 @@ namespace DataWallet2
                 sCharSet = CharSet;
             do
                 {
-                str = GenerateRandomWord ( sCharSet );
-                // Next excludes its upper bound, so the target length num falls between ichMin and
+                spw = GenerateRandomWord ( sCharSet );
+                // Next excludes its upper bound, so the target length cchTarget falls between ichMin and
                 // ichMax.
-                int num = rnd.Next ( ichMin, ichMax + 1 );
-                while ( str.Length > num )
-                    str = DeleteRandomChar ( str );
-                while ( str.Length < num )
-                    str = AddRandomChar ( str, sCharSet );
+                int cchTarget = rnd.Next ( ichMin, ichMax + 1 );
+                while ( spw.Length > cchTarget )
+                    spw = DeleteRandomChar ( spw );
+                while ( spw.Length < cchTarget )
+                    spw = AddRandomChar ( spw, sCharSet );
                 // Swaps one character at a time until the string is one never issued before. The
                 // length stays the same.
-                while ( dictPasswords.ContainsKey ( str ) )
-                    str = AddRandomChar ( DeleteRandomChar ( str ), sCharSet );
+                while ( dictPasswords.ContainsKey ( spw ) )
+                    spw = AddRandomChar ( DeleteRandomChar ( spw ), sCharSet );
                 }
-            while ( str.Length < ichMin || str.Length > ichMax );
+            while ( spw.Length < ichMin || spw.Length > ichMax );
 
             // Recorded so later calls will not return it again.
-            dictPasswords [ str ] = str;
-            return str;
+            dictPasswords [ spw ] = spw;
+            return spw;
             }
 
         protected static string GenerateRandomWord( )
@@ -221,19 +221,18 @@ namespace DataWallet2
 
         protected static string GenerateRandomWord( string sTempCharSet )
             {
-            string str1 = "";
+            string sWord = "";
             // The starting length comes from the static MinChars and MaxChars, not from the
             // caller's limits. Password trims or pads it afterwards.
-            int num = rnd.Next ( MinChars, MaxChars );
-            while ( str1.Length < num )
+            int cchStart = rnd.Next ( MinChars, MaxChars );
+            while ( sWord.Length < cchStart )
                 {
                 int index = rnd.Next ( sTempCharSet.Length );
                 char ch = sTempCharSet [ index ];
-                string str2 = ch.ToString ( );
-                str1 += str2;
+                sWord += ch.ToString ( );
                 }
 
-            return str1;
+            return sWord;
             }
 
         protected static string DeleteRandomChar( string sin )
