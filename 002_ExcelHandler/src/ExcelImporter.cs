@@ -63,7 +63,7 @@ namespace ExcelHandler
         /// </summary>
         private string ColumnName(int iCol)
         {
-            const int A = (int)'A';
+            const int A = 'A';
             const int n26 = 26;
 
             StringBuilder sb = new StringBuilder();
@@ -71,8 +71,7 @@ namespace ExcelHandler
             while (icol >= n26)
             {
                 int ioff = icol % n26;
-                char c = (char)(A + ioff);
-                sb.Append(c);
+                sb.Append((char)(A + ioff));
                 icol /= n26;
                 // Without this decrement, 26 would come out as "BA" instead of "AA", because there
                 // is no zero digit.
@@ -136,8 +135,8 @@ namespace ExcelHandler
                 ofdiag.Filter = "Older Excel Workbooks (*.xls)|*.xls|Excel Workbooks (*.xlsx)|*.xlsx";
                 ofdiag.FilterIndex = 2;
                 ofdiag.Title = "Choose Excel Workbook";
-                DialogResult ires = ofdiag.ShowDialog(frmMain);
-                if (ires == DialogResult.OK)
+                DialogResult dr = ofdiag.ShowDialog(frmMain);
+                if (dr == DialogResult.OK)
                 {
 
                     ExcelFileName = Path.GetFullPath(ofdiag.FileName);
