@@ -66,8 +66,7 @@ namespace ZenraTra.Config
     {
       // OpenOrCreate does not truncate an existing file. The caller must trim the length after
       // writing, as Save does in its finally block.
-      FileStream fs = new FileStream( sFile, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None );
-      return fs;
+      return new FileStream( sFile, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None );
     }
 
     public static Assembly  ApplicationAssembly { get { return Assembly.GetEntryAssembly() ?? typeof( UtilitySerializer ).Assembly; } }
@@ -90,7 +89,7 @@ namespace ZenraTra.Config
       DefaultApplicationVersion = ApplicationAssembly.GetName().Version;
       DefaultVersion = DefaultApplicationVersion.ToString();
       string sDoc = System.Environment.GetFolderPath( Environment.SpecialFolder.Personal );
-      string sAppName = DefaultApplicationName.ToString();
+      string sAppName = DefaultApplicationName;
       DefaultPath = Path.Combine( sDoc, sAppName );
 
       DefaultDocumentExtension = ".xml";
