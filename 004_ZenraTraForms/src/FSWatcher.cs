@@ -12,7 +12,7 @@ namespace ZenraTra.Forms
 		/// Watches every file and subfolder under sPath for creation, rename, write and size
 		/// changes.
 		/// </summary>
-		public FSWatcher( Control ctrlInvoke, string sPath ) : this( ctrlInvoke, sPath, "*.*", true, NotifyFilters.CreationTime|NotifyFilters.FileName|NotifyFilters.DirectoryName|NotifyFilters.LastWrite|NotifyFilters.Size ) { }
+		public FSWatcher( Control ctrlInvoke, string sPath ) : this( ctrlInvoke, sPath, sFileNameMaskDefault, true, ntfyFiltsDefault ) { }
 		/// <summary>
 		/// The watcher is created right away, so sPath must name a folder that exists or the
 		/// constructor throws.

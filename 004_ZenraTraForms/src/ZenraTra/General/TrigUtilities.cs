@@ -208,11 +208,11 @@ namespace ZenraTra.General
 			Point pt = new Point(Math.Min(ra.Location.X, rb.Location.X), Math.Min(ra.Location.Y, rb.Location.Y));
 			// Each extent runs from the shared corner to that rectangle's far edge, e.g.
 			// (0,0,10,10) and (5,5,10,10) give (0,0,15,15).
-			int cx = ra.Width + ra.Location.X - pt.X;
-			int cx1 = rb.Width + rb.Location.X - pt.X;
-			int cy = ra.Height + ra.Location.Y - pt.Y;
-			int cy0 = rb.Height + rb.Location.Y - pt.Y;
-			Size sz = new Size(Math.Max(cx, cx1), Math.Max(cy, cy0));
+			int cxa = ra.Width + ra.Location.X - pt.X;
+			int cxb = rb.Width + rb.Location.X - pt.X;
+			int cya = ra.Height + ra.Location.Y - pt.Y;
+			int cyb = rb.Height + rb.Location.Y - pt.Y;
+			Size sz = new Size(Math.Max(cxa, cxb), Math.Max(cya, cyb));
 			Rectangle rRet = new Rectangle(pt, sz);
 			return rRet;
 		}
