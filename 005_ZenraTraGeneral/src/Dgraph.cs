@@ -249,9 +249,9 @@ namespace ZenraTra.General
 
             // The walk stops on reaching the base anchor again, so the sentinel is never listed
             // twice.
-            for (Anchor ry = BaseAnchor.Next; !ry.Base; ry = ry.Next)
+            for (Anchor anc = BaseAnchor.Next; !anc.Base; anc = anc.Next)
             {
-                ht[ry.Serial] = ry;
+                ht[anc.Serial] = anc;
             }
 
             return ht;

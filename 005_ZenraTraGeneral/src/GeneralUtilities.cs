@@ -330,7 +330,7 @@ namespace ZenraTra.General {
 
 			for (cParts = 0; cParts < asParts.Length - 1; cParts++) {
 
-				string sPart = (string)asParts[cParts];
+				string sPart = asParts[cParts];
 
 				int dchSep = sPart.Length + 1;
 
@@ -579,13 +579,12 @@ namespace ZenraTra.General {
 			double di = dblx.Value;
 			long lTicks = 0;
 			switch (esc) {
-				// The multipliers are ticks per unit: 8.64e11 per day, 3.6e10 per hour, 6.0e8 per
-				// minute and 1.0e7 per second. The cast to long truncates.
-				case EScale.Days:		lTicks = (long)(di * 8.64e11); break;
+				// The cast to long truncates.
+				case EScale.Days:		lTicks = (long)(di * TimeSpan.TicksPerDay); break;
 				default:
-				case EScale.Hours:		lTicks = (long)(di * 3.6e10); break;
-				case EScale.Minutes:	lTicks = (long)(di * 6.0e8); break;
-				case EScale.Seconds:	lTicks = (long)(di * 1.0e7); break;
+				case EScale.Hours:		lTicks = (long)(di * TimeSpan.TicksPerHour); break;
+				case EScale.Minutes:	lTicks = (long)(di * TimeSpan.TicksPerMinute); break;
+				case EScale.Seconds:	lTicks = (long)(di * TimeSpan.TicksPerSecond); break;
 			}
 			return new System.TimeSpan(lTicks);
 		}
@@ -671,10 +670,10 @@ namespace ZenraTra.General {
 			string sPluralName = "", sSingularName = "";
 
 			switch (esc) {
-				case EScale.Days:		sPluralName = "days"; sSingularName = "day"; dScale = 8.64e11; break;
-				case EScale.Hours:		sPluralName = "hours"; sSingularName = "hour"; dScale = 3.6e10; break;
-				case EScale.Minutes:	sPluralName = "minutes"; sSingularName = "minute"; dScale = 6.0e8; break;
-				case EScale.Seconds:	sPluralName = "seconds"; sSingularName = "second"; dScale = 1.0e7; break;
+				case EScale.Days:		sPluralName = "days"; sSingularName = "day"; dScale = TimeSpan.TicksPerDay; break;
+				case EScale.Hours:		sPluralName = "hours"; sSingularName = "hour"; dScale = TimeSpan.TicksPerHour; break;
+				case EScale.Minutes:	sPluralName = "minutes"; sSingularName = "minute"; dScale = TimeSpan.TicksPerMinute; break;
+				case EScale.Seconds:	sPluralName = "seconds"; sSingularName = "second"; dScale = TimeSpan.TicksPerSecond; break;
 				default: break;
 			}
 
@@ -882,11 +881,11 @@ namespace ZenraTra.General {
 		public static long TicksPer(EScale esc) {
 			long lTicks = 0;
 			switch (esc) {
-				case EScale.Days:		lTicks = 864000000000L; break;
-				case EScale.Hours:		lTicks = 36000000000L; break;
-				case EScale.Minutes:	lTicks = 600000000L; break;
+				case EScale.Days:		lTicks = TimeSpan.TicksPerDay; break;
+				case EScale.Hours:		lTicks = TimeSpan.TicksPerHour; break;
+				case EScale.Minutes:	lTicks = TimeSpan.TicksPerMinute; break;
 				default:
-				case EScale.Seconds:	lTicks = 10000000L; break;
+				case EScale.Seconds:	lTicks = TimeSpan.TicksPerSecond; break;
 			}
 			return lTicks;
 		}

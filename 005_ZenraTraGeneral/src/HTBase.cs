@@ -72,8 +72,7 @@ namespace ZenraTra.General
             // node ends up with no children.
             foreach (S child in ienumChildren)
             {
-                HTBase htc = (HTBase)child;
-                this.Add(htc);
+                this.Add(child);
             }
         }
 
@@ -176,8 +175,8 @@ namespace ZenraTra.General
             List<HTSub> lhtsParents = new List<HTSub> { };
 
             // ---------------------------------------
-            if (!(this is HTSub une)) throw new ApplicationException("unexpected type in HTBase.EnumerateParentally");
-            else lhtsParents.Add(une);
+            if (!(this is HTSub htsThis)) throw new ApplicationException("unexpected type in HTBase.EnumerateParentally");
+            else lhtsParents.Add(htsThis);
 
             // ----------- Call a helper, which uses 'yield return' with back referencing to recursively enumerate
             return enumerateParentallyHelper(lhtsParents);

@@ -176,7 +176,7 @@ namespace ZenraTra.General
 
         public BoundRowCol(B bnd)
         {
-            this.Limiter = (IRowColLimiter)bnd;
+            this.Limiter = bnd;
             GetLimits();
         }
 
@@ -250,7 +250,7 @@ namespace ZenraTra.General
 
         public bool IsValid()
         {
-            return (this.ValidRowCol((RowCol)this));
+            return (this.ValidRowCol(this));
         }
 
         /// <summary>
@@ -269,7 +269,7 @@ namespace ZenraTra.General
 
             // if we are <, then we aren't at the end
             // stop before we are equal, then we return the 'false' condition.
-            if ((RowCol)this < bound)
+            if (this < bound)
             {
 
                 // we're less than the check, so we better find out if any of the
@@ -324,7 +324,7 @@ namespace ZenraTra.General
                 this.Row = this.RowHigh;
                 this.Col = this.ColLow;
             }
-            if ((RowCol)this >= bound)
+            if (this >= bound)
             {
                 // start new row...
                 bool bDone;

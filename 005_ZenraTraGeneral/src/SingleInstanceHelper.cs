@@ -20,10 +20,10 @@ namespace ZenraTra.General
             {
                 String applicationIdentifier = "";
                 // Entry Assembly
-                Assembly executingAssembly = Assembly.GetEntryAssembly();
-                if (executingAssembly != null)
+                Assembly entryAssembly = Assembly.GetEntryAssembly();
+                if (entryAssembly != null)
                 {
-                    AssemblyName assemblyName = executingAssembly.GetName();
+                    AssemblyName assemblyName = entryAssembly.GetName();
                     if (assemblyName != null)
                     {
                         applicationIdentifier = assemblyName.Name;
