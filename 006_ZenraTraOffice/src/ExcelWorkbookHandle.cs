@@ -68,7 +68,7 @@ namespace ZenraTra.Office
             {
                 try
                 {
-                    ((IDisposable)wks).Dispose();
+                    wks.Dispose();
                 }
                 catch
                 {

@@ -137,7 +137,7 @@ namespace ZenraTra.Office
 
             // Range.Color stores blue in the high byte and red in the low byte; alpha is dropped.
             // Example: R=255, G=128, B=0 gives 0x0080FF = 33023.
-            return (int)((b << 16) + (g << 8) + r);
+            return (b << 16) + (g << 8) + r;
         }
 
         /// <summary>
