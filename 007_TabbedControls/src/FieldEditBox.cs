@@ -41,8 +41,7 @@ namespace TabbedControls
         private void SetColor()
         {
             // A box made without a field (the designer's constructor) has nothing to verify.
-            Color c = (Field == null || Field.VerifyFieldData(tbxField.Text)) ? ColorOK : ColorInvalid;
-            tbxField.BackColor = c;
+            tbxField.BackColor = (Field == null || Field.VerifyFieldData(tbxField.Text)) ? ColorOK : ColorInvalid;
         }
 
         public bool HasChanged

@@ -31,7 +31,7 @@ namespace TabbedControls
 			GridDisplayColumn = iDisplayCol ;
 			return ;
 		}
-		public FieldItem(FieldItem fld) : base(new TabbedField((TabbedField)fld))
+		public FieldItem(FieldItem fld) : base(new TabbedField(fld))
 		{
 			GridDisplayColumn = fld.GridDisplayColumn;
 			GridColumn        = fld.GridColumn;

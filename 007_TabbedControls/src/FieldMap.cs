@@ -69,7 +69,7 @@ namespace TabbedControls
 		/// <returns></returns>
 		public DataList ConvertRowToDataList(TabbedDataGridView view, int iRow)
 		{
-			// Entry i is the grid column holding field i, or Int32.MinValue for ungridded fields,
+			// Entry i is the grid column holding field i, or FieldItem.Ungridded for ungridded fields,
 			// which are left unset in the result.
 			int[] aiMap = GetFieldTransformMap(null);
 			DataList dl = new DataList(Count);
@@ -77,7 +77,7 @@ namespace TabbedControls
 			DataGridViewRow row = view.Rows[iRow];
 			for(int iField = 0; iField < aiMap.Length; iField++)
 			{
-				if(aiMap[iField] != Int32.MinValue)
+				if(aiMap[iField] != FieldItem.Ungridded)
 				{
 					object oData = row.Cells[aiMap[iField]].Value;
 					string sData = (oData == null ? string.Empty : oData.ToString());
@@ -96,7 +96,7 @@ namespace TabbedControls
 			for (int iData = 0; iData < dlRow.Count; iData++)
 			{
 				int iCol = aiMap[iData];
-				if (iCol != Int32.MinValue)
+				if (iCol != FieldItem.Ungridded)
 				{
 					row.Cells[iCol].Value = dlRow[iData];
 				}
@@ -188,7 +188,7 @@ namespace TabbedControls
 			{
 				// Get the view's value
 				string sData = null;
-				if (iCol == Int32.MinValue)
+				if (iCol == FieldItem.Ungridded)
 				{
 					// Our internal columns that don't have a display
 					sData = string.Empty;

@@ -252,7 +252,7 @@ namespace TabbedControls
       int iInsert = lbxFields.SelectedIndex < 0 ? 0 : lbxFields.SelectedIndex + 1;
       GetCurrentSelections(out FieldHolder holdfld, out FieldTypeHolder holdtype);
       FieldHolder fldNew = new FieldHolder(
-        FieldItem.Create(tbxFieldName.Text.Trim(), holdtype.DataType, int.MinValue, int.MinValue));
+        FieldItem.Create(tbxFieldName.Text.Trim(), holdtype.DataType, FieldItem.Ungridded, FieldItem.Ungridded));
       lbxFields.Items.Insert(iInsert, fldNew);
       cChanges++;
       FinishChanges();

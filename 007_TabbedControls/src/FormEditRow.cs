@@ -113,12 +113,9 @@ namespace TabbedControls
 
             foreach(FieldEditBox fedbox in Boxes)
             {
-                string value = fedbox.Value;
                 // Boxes can skip hidden fields, so a box's position in Boxes need not match its
                 // field position. The index comes from the box instead.
-                int nIndex = fedbox.Index;
-                
-                dlst[nIndex] = value;
+                dlst[fedbox.Index] = fedbox.Value;
             }
 
             return dlst;

@@ -377,7 +377,6 @@ namespace TabbedControls
       if (sMsg != null)
         {
         rxfp = null;
-        rxfp = null;
         }
       return rxfp;
       }

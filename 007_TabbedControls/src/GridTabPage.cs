@@ -33,8 +33,7 @@ namespace TabbedControls
         public static string NextDefaultTabPageName()
         {
             ++cPagesCreated;
-            string sTabName = DefaultTabPageName();
-            return sTabName;
+            return DefaultTabPageName();
         }
         #endregion
         #region Tab Page Loading and Savings

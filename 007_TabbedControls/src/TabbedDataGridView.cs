@@ -981,14 +981,14 @@ namespace TabbedControls
 			// Rows are checked against LastValidCopyPasteRow, so with the placeholder present it
 			// is excluded. Columns are checked against the full column count.
 			bool bValidRow = iRow >= 0 && iRow <= LastValidCopyPasteRow();
-			bool bValidTop = iCol >= 0 && iCol < ColumnCount;
+			bool bValidColumn = iCol >= 0 && iCol < ColumnCount;
 
 			bool bValid = false;
 
 			switch (ecr)
 				{
 				case ERangeCopyPaste.Cell:
-					bValid = bValidRow && bValidTop;
+					bValid = bValidRow && bValidColumn;
 					break;
 
 				case ERangeCopyPaste.Row:
@@ -996,7 +996,7 @@ namespace TabbedControls
 					break;
 
 				case ERangeCopyPaste.Column:
-					bValid = bValidTop;
+					bValid = bValidColumn;
 					break;
 				}
 
@@ -1789,13 +1789,13 @@ namespace TabbedControls
 
 			// Returning false leaves e.Handled false, so the grid falls back to its own comparison
 			// for columns without a TabbedField tag or when typed sorting is off.
-			bool bSimMode = CompareCellsUsingHistory(e.Column.Index,
+			bool bHandled = CompareCellsUsingHistory(e.Column.Index,
 				e.RowIndex1, e.RowIndex2, out iResult);
 
-			if (bSimMode)
+			if (bHandled)
 				e.SortResult = iResult;
 
-			e.Handled = bSimMode;
+			e.Handled = bHandled;
 			}
 
         // Column collection changed, forget the sort history.
@@ -1923,7 +1923,7 @@ namespace TabbedControls
 			string s0 = GetSafeStringValue(iCol, iRowLeft);
 			string s1 = GetSafeStringValue(iCol, iRowRight);
 
-			bool bSimMode = false;
+			bool bHandled = false;
 
 			TabbedField tf = Columns[iCol].Tag as TabbedField;
 
@@ -1932,10 +1932,10 @@ namespace TabbedControls
 			if (SortByFieldType)
 				{
 				if (tf != null)
-					bSimMode = tf.CompareStrings(s0, s1, out iResult);
+					bHandled = tf.CompareStrings(s0, s1, out iResult);
 				}
 
-			return bSimMode;
+			return bHandled;
 			}
 
 		// Do marshalling operations (also).

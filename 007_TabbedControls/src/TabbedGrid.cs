@@ -238,9 +238,8 @@ namespace TabbedControls
             SetGridDefaults();
             Grid.Clear();
             Grid.DataSource = null;
-            string filenamepath_null= null;
-            FileNameExt = filenamepath_null;
-            FileNamePath = filenamepath_null;
+            FileNameExt = null;
+            FileNamePath = null;
             FileNameOnly = null;
             ToggleTabbedGridChangedEvents(true);
         }
@@ -361,7 +360,7 @@ namespace TabbedControls
             using (new BarrierGuard(WaitCursorBarrier.Instance))
             {
                 int iCol = LastRightMouseClick.ColumnIndex;
-                int iHeaderRow = LastRightMouseClick.RowIndex;
+                int iRow = LastRightMouseClick.RowIndex;
                 ToggleTabbedGridChangedEvents(false);
                 // With explicit text, every cell of the column gets that text. Otherwise the
                 // clicked row's index is passed to the grid's own fill.
@@ -371,7 +370,7 @@ namespace TabbedControls
                 }
                 else
                 {
-                    this.Grid.FillColumn(iCol, iHeaderRow);
+                    this.Grid.FillColumn(iCol, iRow);
                 }
                 ToggleTabbedGridChangedEvents(true);
                 this.Grid.BumpChanges(false);
@@ -836,8 +835,8 @@ namespace TabbedControls
 
             // rows
             MakeContextMenuItem(this.ContextMenu, EContextMenuActions.InsertEmptyRow, "Insert Empty Row", ContextMenuInsertEmptyRow_Click);
-            MakeContextMenuItem(this.ContextMenu, EContextMenuActions.MoveSelectedRowsToBottom, "Move Selected Rows to Bottom", ContextMenuMoveRowsTop_Click);
-            MakeContextMenuItem(this.ContextMenu, EContextMenuActions.MoveSelectedRowsToTop, "Move Selected Rows to Top", ContextMenuMoveRowsBottom_Click);
+            MakeContextMenuItem(this.ContextMenu, EContextMenuActions.MoveSelectedRowsToBottom, "Move Selected Rows to Bottom", ContextMenuMoveRowsBottom_Click);
+            MakeContextMenuItem(this.ContextMenu, EContextMenuActions.MoveSelectedRowsToTop, "Move Selected Rows to Top", ContextMenuMoveRowsTop_Click);
             MakeContextMenuItem(this.ContextMenu, EContextMenuActions.MoveRowDown, "Move Row Down", ContextMenuMoveRowDown_Click);
             MakeContextMenuItem(this.ContextMenu, EContextMenuActions.MoveRowUp, "Move Row Up", ContextMenuMoveRowUp_Click);
 
@@ -865,7 +864,7 @@ namespace TabbedControls
             // Paste targets may reach LastValidCopyPasteRow inclusive, which can go past the last
             // active row that bIsRowValid accepts. Copy Row uses the same wider range.
             bool bCanPasteIntoRow = LastRightMouseClickColumnValid() && LastRightMouseClick.RowIndex >= 0 && LastRightMouseClick.RowIndex <= Grid.LastValidCopyPasteRow();
-            bool bAnySelected = Grid.ColumnCount >= 1 && Grid.ActiveRowCount() >= 1;
+            bool bHasCells = Grid.ColumnCount >= 1 && Grid.ActiveRowCount() >= 1;
             bool bEnabled = true;
             bool bGridWritable = !Grid.ReadOnly;
 
@@ -879,17 +878,17 @@ namespace TabbedControls
                 case EContextMenuActions.AddIndexColumn:
                     // An index column can be added only when none exists. Reindex is offered only
                     // when one does.
-                    bEnabled = bGridWritable && bAnySelected;
+                    bEnabled = bGridWritable && bHasCells;
                     bEnabled = bEnabled && !Grid.HasIndexColumn();
                     break;
                 case EContextMenuActions.Reindex:
                     bEnabled = bEnabled && Grid.HasIndexColumn();
                     break;
                 case EContextMenuActions.ReanalyzeFieldTypes:
-                    bEnabled = bGridWritable && bAnySelected;
+                    bEnabled = bGridWritable && bHasCells;
                     break;
                 case EContextMenuActions.FindReplace:
-                    bEnabled = bAnySelected;
+                    bEnabled = bHasCells;
                     break;
                 case EContextMenuActions.EditRow:
                     bEnabled = bGridWritable && bIsRowValid;
@@ -1120,13 +1119,13 @@ namespace TabbedControls
                 return;
             Grid.DeleteSelectedRows();
         }
-        private void ContextMenuMoveRowsBottom_Click(object sender, EventArgs e)
+        private void ContextMenuMoveRowsTop_Click(object sender, EventArgs e)
         {
             if (Grid.ReadOnly)
                 return;
             Grid.MoveSelectedRows(true);
         }
-        private void ContextMenuMoveRowsTop_Click(object sender, EventArgs e)
+        private void ContextMenuMoveRowsBottom_Click(object sender, EventArgs e)
         {
             if (Grid.ReadOnly)
                 return;
