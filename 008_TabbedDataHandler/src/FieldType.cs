@@ -61,7 +61,7 @@ public bool IsDynamicDataType (TabbedField.EDataType edt)
 {
 // Values 10 and above are treated as user-defined pattern types; the built-in types must all stay
 // below 10.
-return (int)edt >= 10;
+return (int)edt >= (int)TabbedField.EDataType.Max;
 } // IsDynamicDataType EDataType
 /******************************************* FieldTypeInventory indexer (by DataType) ***/
 public FieldTypePair this [TabbedField.EDataType edt]

@@ -999,9 +999,7 @@ namespace TabbedDataHandler {
                 s = "00:" + s;
             }
             //
-            bool bResult = TimeSpan.TryParse(s, out ts);
-            //
-            return bResult;
+            return TimeSpan.TryParse(s, out ts);
 
         }
         //-------------------------------------------------------------------

@@ -163,11 +163,10 @@ namespace TabbedDataHandler
                 string sOut = string.Empty;
                 try
                 {
-                    string sFormat = StaticText;
                     object[] oArray = dlInput.ToArray();
                     // The format indexes the whole input row in its original column order, e.g.
                     // "{1}-{0}" on row a, b gives "b-a".
-                    sOut = string.Format(sFormat, oArray); // sourse has original order of columns
+                    sOut = string.Format(StaticText, oArray); // sourse has original order of columns
                 }
                 catch(Exception e)
                 {
