@@ -276,10 +276,8 @@ namespace TabbedPrint
 
             g.DrawString(strPage, pparms.HeaderFooterFont, Brushes.Black, rPage, fmt);
 
-            RectangleF rectPage = new RectangleF(rect.X, rect.Y + fHeaderHeight, rect.Width, 
+            return new RectangleF(rect.X, rect.Y + fHeaderHeight, rect.Width, 
                 rect.Height - fHeaderHeight - fHeaderHeight);
-
-            return rectPage;
 
         }
 
