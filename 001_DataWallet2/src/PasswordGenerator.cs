@@ -195,8 +195,8 @@ namespace DataWallet2
             do
                 {
                 spw = GenerateRandomWord ( sCharSet );
-                // Next excludes its upper bound, so the target length cchTarget falls between ichMin and
-                // ichMax.
+                // Next excludes its upper bound, so the target length cchTarget falls between
+                // ichMin and ichMax.
                 int cchTarget = rnd.Next ( ichMin, ichMax + 1 );
                 while ( spw.Length > cchTarget )
                     spw = DeleteRandomChar ( spw );
